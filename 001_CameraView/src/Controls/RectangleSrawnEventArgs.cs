@@ -1,0 +1,11 @@
+using System;
+using System.Windows;
+
+namespace CameraView.Controls
+{
+    public class RectangleSrawnEventArgs : EventArgs
+    {
+        public Point P1;
+        public Point P2;
+    }
+}

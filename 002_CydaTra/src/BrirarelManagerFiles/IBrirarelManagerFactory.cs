@@ -1,0 +1,6 @@
+namespace CydaTra.BrirarelManagerFiles {
+
+	internal interface IBrirarelManagerFactory {
+		BrirarelManager GetBrirarelManager();
+	}
+}

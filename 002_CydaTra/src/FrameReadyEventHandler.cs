@@ -1,0 +1,5 @@
+namespace CydaTra
+{
+    public delegate void FrameReadyEventHandler(object source, FrameReadyEventArgs arg);
+    public delegate void GetInfoEventHandler(object source, RawChannelInfoEventArgs args);
+}

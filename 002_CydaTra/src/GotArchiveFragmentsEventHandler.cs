@@ -1,0 +1,4 @@
+namespace CydaTra
+{
+    public delegate void GotArchiveFragmentsEventHandler(object source, GotArchiveFragmentsEventArgs args);
+}

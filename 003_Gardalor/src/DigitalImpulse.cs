@@ -1,0 +1,8 @@
+namespace Gardalor
+{
+    public class DigitalImpulse
+    {
+        public int Level;
+        public int Duration;
+    }
+}

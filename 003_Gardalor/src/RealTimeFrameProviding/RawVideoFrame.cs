@@ -1,0 +1,8 @@
+using System;
+
+namespace Gardalor.RealTimeFrameProviding
+{
+    [Serializable]
+    public abstract class RawVideoFrame : RawFrame
+    { }
+}
