@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 namespace Gardalor
 {
-    public class DigitalImpulse
+    public partial class DigitalImpulse
     {
         public int PortIdx { get; set; }       // индекс выхода 
         public int PulseOnTime { get; set; }   // длительность импульса после срабатывания в мс

@@ -1,6 +1,6 @@
 namespace Gardalor
 {
-    public class DigitalImpulse
+    public partial class DigitalImpulse
     {
         public int Level;
         public int Duration;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Gardalor.Localization;
+using Localization;
 
 namespace Gardalor
 {

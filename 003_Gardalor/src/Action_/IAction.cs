@@ -4,8 +4,6 @@ using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.Action_
 {
-    public enum ActionTarget { Server, Client };
-
     /// <summary>Интерфейс Действия</summary>
     public interface IAction
     {

@@ -3,7 +3,7 @@ using System;
 namespace Gardalor.GUI
 {
     /// <summary>UserControl для отображения видеопотока</summary>
-    public interface IRtVideoViewer
+    public partial interface IRtVideoViewer
     {
         /// <summary>Метод сообщает компоненту отображения о завершении работы с ним</summary>
         void CleanUp();
@@ -13,13 +13,6 @@ namespace Gardalor.GUI
 
         /// <summary>Id текущего отображаемого канала</summary>
         Guid SelectedChannelId { get;}
-
-        /// <summary>Переустановить канал для отображения</summary>
-        /// <param name="newChannelId">Id нового канала для отображения</param>
-        void SwitchToChannel(Guid newChannelId);
-
-        /// <summary>Установка на отображение в полный размер</summary>
-        void SetFillMode();
 
         /// <summary>Установка отображающихся панелей серии трансляции</summary>
         /// <param name="isCameraSeries">true - серия каналов, false - серия тренда</param>

@@ -12,7 +12,7 @@ namespace Gardalor.GUI
     /// <summary>
     /// Инкапсулирует логику просмотра видео потока реального времени
     /// </summary>
-    public interface IRtVideoViewer
+    public partial interface IRtVideoViewer
     {
         /// <summary>
         /// Идентификатор канала

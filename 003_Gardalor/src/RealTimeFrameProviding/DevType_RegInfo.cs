@@ -5,11 +5,6 @@ using Gardalor.OutputSound;
 
 namespace Gardalor.RealTimeFrameProviding
 {
-    public delegate ISetDeviceParameters SetDeviceParametersDelegate();
-    public delegate ICameraService GetCameraServiceDelegate(string deviceIp, Int32 devicePort, string user, string password, ref LogErrorDelegateEx logError, ref int realDevicePort);
-    public delegate IDeviceAdditionalCapabilities GetAdditionalCapabilitiesDelegate(ica_session_handle sessHandle);
-    public delegate OutputSoundCodec GetOutputSoundCodec(int connectionType);
-    public delegate IDeviceFinder GetDeviceFinderDelegate();
 	/// <summary>
 	/// Регистрационная информация о типе устройства
 	/// </summary>

@@ -64,11 +64,4 @@ namespace Gardalor.RealTimeFrameProviding
         public static int Granularity()
         { return 8; }
     }
-
-    /// <summary>
-    /// Порядок битов G726 фрейма.
-    /// </summary>
-    [Serializable]
-    public enum GBitOrder
-    { MSB, LSB }
 }
