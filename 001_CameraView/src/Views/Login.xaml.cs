@@ -86,14 +86,14 @@ namespace CameraView.Views {
         private void mgr_ConfigLoadedEvent(object sender, ConfigLoadedEventArgs args) {
             Dispatcher.BeginInvoke(() => {
                 LiLoadingIndicator.Visibility = Visibility.Collapsed;
-                TbConnectionError.Visibility = args.Result == ConfigLoadedEventArgs.StatusResult.CannotConnect ? Visibility.Visible : Visibility.Collapsed;
+                TbConnectionError.Visibility = args.Result == ConfigLoadedEventArgs.StatusResult.Fail ? Visibility.Visible : Visibility.Collapsed;
 
                 TbIncorrectLogin.Visibility = args.Result == ConfigLoadedEventArgs.StatusResult.IncorrectLogin ? Visibility.Visible : Visibility.Collapsed;
 
                 TbMobileDenied.Visibility = args.Result == ConfigLoadedEventArgs.StatusResult.MobileDenied ? Visibility.Visible : Visibility.Collapsed;
             });
             
-            if (args.Result != ConfigLoadedEventArgs.StatusResult.Sucess) {
+            if (args.Result != ConfigLoadedEventArgs.StatusResult.Ok) {
                 return;
             }
 
