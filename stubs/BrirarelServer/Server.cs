@@ -1,11 +1,15 @@
 // Stand-in video server (see README.md): HttpListener on 127.0.0.1 answering the client's requests.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
 
 namespace BrirarelServer
 {
@@ -102,6 +106,12 @@ namespace BrirarelServer
                     case "/update":
                         Update(context, user, query["sessionid"]);
                         break;
+                    case "/archive":
+                        Archive(context, user, query);
+                        break;
+                    case "/ptz":
+                        PtzCommand(context, user, query);
+                        break;
                     default:
                         Reply(context, 404, "Not found");
                         break;
@@ -138,6 +148,132 @@ namespace BrirarelServer
             using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
             {
                 session.Update(reader.ReadToEnd());
+            }
+            Reply(context, 200, "OK");
+        }
+
+        private Channel FindChannel(HttpListenerContext context, User user, NameValueCollection query)
+        {
+            Channel channel;
+            Guid id;
+            if (user == null)
+            {
+                Reply(context, 403, "Incorrect login");
+                return null;
+            }
+            if (!Guid.TryParse(query["channelid"], out id) || !_site.Channels.TryGetValue(id, out channel) || channel.Disabled)
+            {
+                Reply(context, 404, "No such channel");
+                return null;
+            }
+            return channel;
+        }
+
+        /// <summary>The recorded intervals of a channel within from..to: recordings less than MaxGap apart make one interval.</summary>
+        private void Archive(HttpListenerContext context, User user, NameValueCollection query)
+        {
+            var maxGap = TimeSpan.FromSeconds(2);
+            Channel channel = FindChannel(context, user, query);
+            if (channel == null)
+            {
+                return;
+            }
+            DateTime from = ParseTime(query["from"]), to = ParseTime(query["to"]);
+            var fragments = new XElement("ArchiveFragments");
+            for (int i = 0; i < channel.Archive.Count;)
+            {
+                int last = i;
+                while (last + 1 < channel.Archive.Count && channel.Archive[last + 1].Time - channel.Archive[last].Time < maxGap)
+                {
+                    last++;
+                }
+                DateTime start = channel.Archive[i].Time, end = channel.Archive[last].Time;
+                if (start <= to && end >= from)
+                {
+                    fragments.Add(new XElement("Fragment", new XAttribute("StartTime", start < from ? from : start),
+                        new XAttribute("EndTime", end > to ? to : end)));
+                }
+                i = last + 1;
+            }
+            Reply(context, 200, fragments.ToString());
+        }
+
+        private static DateTime ParseTime(string text)
+        {
+            return DateTime.ParseExact(text, Session.TimestampFormat, CultureInfo.InvariantCulture,
+                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
+        }
+
+        /// <summary>
+        /// PTZ of a channel: "caps" gives its capabilities and presets; the commands change its state.
+        /// The stand-in turns by steps: move adds tilt and pan in degrees, stop leaves the position as it is,
+        /// moveto turns to a point of the picture given as fractions of its width and height.
+        /// </summary>
+        private void PtzCommand(HttpListenerContext context, User user, NameValueCollection query)
+        {
+            Channel channel = FindChannel(context, user, query);
+            if (channel == null)
+            {
+                return;
+            }
+            Ptz ptz = channel.Ptz;
+            if (ptz == null)
+            {
+                Reply(context, 403, "PTZ is not supported");
+                return;
+            }
+            Func<string, double> number = name => double.Parse(query[name], CultureInfo.InvariantCulture);
+            lock (ptz)
+            {
+                switch (query["command"])
+                {
+                    case "caps":
+                        Reply(context, 200, new XElement("PtzInfo", ptz.Capabilities,
+                            new XElement("Presets", ptz.Presets.Select(p => new XElement("Preset", (string)p.Attribute("Name"))))).ToString());
+                        return;
+                    case "move":
+                        ptz.Pan = Math.Max(-180, Math.Min(180, ptz.Pan + number("pan")));
+                        ptz.Tilt = Math.Max(-90, Math.Min(90, ptz.Tilt + number("tilt")));
+                        ptz.Preset = -1;
+                        break;
+                    case "stop":
+                        break;
+                    case "zoom":
+                        ptz.Zoom = Math.Max(1, Math.Min(10, ptz.Zoom + number("direction")));
+                        break;
+                    case "focus":
+                        ptz.Focus += number("direction");
+                        ptz.AutoFocus = false;
+                        break;
+                    case "autofocus":
+                        ptz.AutoFocus = true;
+                        break;
+                    case "home":
+                        ptz.Pan = ptz.Tilt = 0;
+                        ptz.Zoom = 1;
+                        ptz.Preset = -1;
+                        break;
+                    case "preset":
+                        int index = (int)number("index");
+                        if (index < 0 || index >= ptz.Presets.Count)
+                        {
+                            Reply(context, 400, "No such preset");
+                            return;
+                        }
+                        ptz.Pan = (double)ptz.Presets[index].Attribute("Pan");
+                        ptz.Tilt = (double)ptz.Presets[index].Attribute("Tilt");
+                        ptz.Zoom = (double)ptz.Presets[index].Attribute("Zoom");
+                        ptz.Preset = index;
+                        break;
+                    case "moveto":
+                        ptz.Pan += (number("x") - 0.5) * 60 / ptz.Zoom;
+                        ptz.Tilt += (0.5 - number("y")) * 40 / ptz.Zoom;
+                        ptz.Preset = -1;
+                        break;
+                    default:
+                        Reply(context, 400, "Unknown command");
+                        return;
+                }
             }
             Reply(context, 200, "OK");
         }

@@ -32,6 +32,10 @@ namespace BrirarelServer
         public bool RawH264;
         public string StreamType;
         public int Fps;
+        public DateTime StartTime;
+        public double Speed;
+        public bool Forward;
+        public int? ArchiveIndex;
         public int Position;
         public int SoundPosition;
         public DateTime NextFrame = DateTime.MinValue;
@@ -42,6 +46,14 @@ namespace BrirarelServer
         {
             int fps;
             int.TryParse((string)e.Attribute("fps"), NumberStyles.Integer, CultureInfo.InvariantCulture, out fps);
+            double speed;
+            if (!double.TryParse((string)e.Attribute("speed"), NumberStyles.Float, CultureInfo.InvariantCulture, out speed) || speed <= 0)
+            {
+                speed = 1;
+            }
+            DateTime startTime;
+            DateTime.TryParseExact((string)e.Attribute("starttime"), Session.TimestampFormat, CultureInfo.InvariantCulture,
+                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out startTime);
             return new Query
             {
                 QueryId = (Guid)e.Attribute("QueryId"),
@@ -52,7 +64,10 @@ namespace BrirarelServer
                 Sound = (string)e.Attribute("sound") == "on" && (string)e.Attribute("soundformat") == "g711u",
                 RawH264 = (string)e.Attribute("rawh264") == "true",
                 StreamType = (string)e.Attribute("streamtype"),
-                Fps = fps
+                Fps = fps,
+                StartTime = startTime,
+                Speed = speed,
+                Forward = (string)e.Attribute("isforward") != "false"
             };
         }
     }
@@ -112,10 +127,14 @@ namespace BrirarelServer
                     }
                     if (query.Info)
                     {
-                        parts.Add(InfoPart(channel));
+                        parts.Add(InfoPart(channel, channel.Online ? "Online" : "NoConnection"));
                         query.Done = true;
                     }
-                    else if (channel.Online && !query.IsArchive)
+                    else if (query.IsArchive)
+                    {
+                        AddArchiveParts(parts, channel, query, now);
+                    }
+                    else if (channel.Online)
                     {
                         AddLiveParts(parts, channel, query, now);
                     }
@@ -147,6 +166,42 @@ namespace BrirarelServer
                 parts.Add(FramePart(channel, query, "audio/g711u", chunk, now, false));
                 query.NextSound = now.AddMilliseconds(100);
             }
+        }
+
+        /// <summary>
+        /// Recorded frames from the start time on, forwards or backwards, spaced as recorded and divided by the speed
+        /// (one second at the most); one frame only where asked; the end of the archive is told by an info message.
+        /// </summary>
+        private static void AddArchiveParts(List<Part> parts, Channel channel, Query query, DateTime now)
+        {
+            if (now < query.NextFrame)
+            {
+                return;
+            }
+            var archive = channel.Archive;
+            if (!query.ArchiveIndex.HasValue)
+            {
+                query.ArchiveIndex = query.Forward
+                    ? archive.FindIndex(r => r.Time >= query.StartTime)
+                    : archive.FindLastIndex(r => r.Time <= query.StartTime);
+            }
+            int index = query.ArchiveIndex.Value;
+            if (index < 0 || index >= archive.Count)
+            {
+                parts.Add(InfoPart(channel, "EndOfArchive"));
+                query.Done = true;
+                return;
+            }
+            parts.Add(FramePart(channel, query, "image/jpeg", archive[index].Frame, archive[index].Time, true));
+            int next = index + (query.Forward ? 1 : -1);
+            query.ArchiveIndex = next;
+            if (query.OneFrameOnly)
+            {
+                query.Done = true;
+                return;
+            }
+            double interval = next >= 0 && next < archive.Count ? Math.Abs((archive[next].Time - archive[index].Time).TotalMilliseconds) : 0;
+            query.NextFrame = now.AddMilliseconds(Math.Min(1000, interval / query.Speed));
         }
 
         private static Part VideoPart(Channel channel, Query query, DateTime timeStamp)
@@ -190,10 +245,9 @@ namespace BrirarelServer
                 .Add("Timestamp", timeStamp.ToString(TimestampFormat, CultureInfo.InvariantCulture));
         }
 
-        private static Part InfoPart(Channel channel)
+        private static Part InfoPart(Channel channel, string state)
         {
-            var info = new XElement("ChannelInfo", new XAttribute("ChannelId", channel.Id),
-                new XAttribute("State", channel.Online ? "Online" : "NoConnection"));
+            var info = new XElement("ChannelInfo", new XAttribute("ChannelId", channel.Id), new XAttribute("State", state));
             return new Part { Body = Encoding.UTF8.GetBytes(info.ToString()) }
                 .Add("Content-Type", "text/xml")
                 .Add("Channel-Id", channel.Id);

@@ -1,6 +1,7 @@
 // Stand-in video server (see README.md): the site data it serves, read from the data folder.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -47,6 +48,27 @@ namespace BrirarelServer
         public List<byte[]> Jpegs = new List<byte[]>();
         public Dictionary<string, List<byte[]>> H264 = new Dictionary<string, List<byte[]>>();
         public byte[] SoundData;
+        public List<Recording> Archive = new List<Recording>();
+        public Ptz Ptz;
+    }
+
+    public class Recording
+    {
+        public DateTime Time;
+        public byte[] Frame;
+    }
+
+    /// <summary>What a PTZ channel can do, its presets, and the state its commands change.</summary>
+    public class Ptz
+    {
+        public XElement Capabilities;
+        public List<XElement> Presets;
+        public double Pan;
+        public double Tilt;
+        public double Zoom = 1;
+        public double Focus;
+        public bool AutoFocus = true;
+        public int Preset = -1;
     }
 
     public class Site
@@ -96,6 +118,18 @@ namespace BrirarelServer
             }
             var soundFile = Path.Combine(folder, "sound.g711u");
             channel.SoundData = File.Exists(soundFile) ? File.ReadAllBytes(soundFile) : null;
+            var archiveFile = Path.Combine(folder, "archive.txt");
+            if (File.Exists(archiveFile))
+            {
+                channel.Archive = File.ReadAllLines(archiveFile).Where(l => l.Trim().Length > 0).Select(l => l.Split(' '))
+                    .Select(p => new Recording { Time = DateTime.Parse(p[0], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal), Frame = File.ReadAllBytes(Path.Combine(folder, p[1])) })
+                    .OrderBy(r => r.Time).ToList();
+            }
+            var ptz = c.Element("Ptz");
+            if (ptz != null)
+            {
+                channel.Ptz = new Ptz { Capabilities = ptz.Element("PtzCapabilities"), Presets = ptz.Elements("Preset").ToList() };
+            }
             return channel;
         }
 
@@ -136,9 +170,9 @@ namespace BrirarelServer
         {
             var info = new XElement("ChannelInfo",
                 new XAttribute("Id", c.Id), new XAttribute("Name", c.Name), new XAttribute("DeviceInfo", c.Name + " camera"),
-                new XAttribute("AttachedToServer", c.Server), new XAttribute("AllowedArchive", "false"),
-                new XAttribute("IsArchivingEnabled", "false"), new XAttribute("IsSoundOn", Bool(c.Sound)),
-                new XAttribute("IsSoundArchivingEnabled", "false"), new XAttribute("IsPtzOn", "false"),
+                new XAttribute("AttachedToServer", c.Server), new XAttribute("AllowedArchive", Bool(c.Archive.Count > 0)),
+                new XAttribute("IsArchivingEnabled", Bool(c.Archive.Count > 0)), new XAttribute("IsSoundOn", Bool(c.Sound)),
+                new XAttribute("IsSoundArchivingEnabled", "false"), new XAttribute("IsPtzOn", Bool(c.Ptz != null)),
                 new XAttribute("IsDisabled", Bool(c.Disabled)));
             // one element around the streams: ConfigLoader reads the inner XML of ChannelInfo as a document
             var streams = new XElement("Streams", new XElement("StreamInfo", new XAttribute("StreamType", "Main"),

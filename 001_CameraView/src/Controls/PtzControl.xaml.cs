@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows.Media;
-using CydaTra.ConfigObjects;
+using Gardalor;
 using CydaTra.PTZ;
 
 namespace CameraView.Controls
@@ -74,14 +74,14 @@ namespace CameraView.Controls
             ZoomBorder.Visibility = ptzCapabilities.ZoomSupports ? Visibility.Visible : Visibility.Collapsed;
             FocusBorder.Visibility = ptzCapabilities.ManualFocusSupports || ptzCapabilities.AutoFocusSupports ? Visibility.Visible : Visibility.Collapsed;
             BAutoFocus.Visibility = ptzCapabilities.AutoFocusSupports ? Visibility.Visible : Visibility.Collapsed;
-            ImgLeft.Visibility = ptzCapabilities.SupportedMoveDirections.HasFlag(PanTiltDirection.Left) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.Left) ? Visibility.Visible : Visibility.Collapsed;
-            ImgTop.Visibility = ptzCapabilities.SupportedMoveDirections.HasFlag(PanTiltDirection.Top) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.Top) ? Visibility.Visible : Visibility.Collapsed;
-            ImgRight.Visibility = ptzCapabilities.SupportedMoveDirections.HasFlag(PanTiltDirection.Right) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.Right) ? Visibility.Visible : Visibility.Collapsed;
-            ImgBottom.Visibility = ptzCapabilities.SupportedMoveDirections.HasFlag(PanTiltDirection.Bottom) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.Bottom) ? Visibility.Visible : Visibility.Collapsed;
-            ImgLeftTop.Visibility = ptzCapabilities.SupportedMoveDirections.HasFlag(PanTiltDirection.LeftTop) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.LeftTop) ? Visibility.Visible : Visibility.Collapsed;
-            ImgRightTop.Visibility = ptzCapabilities.SupportedMoveDirections.HasFlag(PanTiltDirection.RightTop) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.RightTop) ? Visibility.Visible : Visibility.Collapsed;
-            ImgRightBottom.Visibility = ptzCapabilities.SupportedMoveDirections.HasFlag(PanTiltDirection.RightBottom) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.RightBottom) ? Visibility.Visible : Visibility.Collapsed;
-            ImgLeftBottom.Visibility = ptzCapabilities.SupportedMoveDirections.HasFlag(PanTiltDirection.LeftBottom) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.LeftBottom) ? Visibility.Visible : Visibility.Collapsed;
+            ImgLeft.Visibility = ptzCapabilities.SupportedStepMoveDirections.HasFlag(PanTiltDirection.Left) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.Left) ? Visibility.Visible : Visibility.Collapsed;
+            ImgTop.Visibility = ptzCapabilities.SupportedStepMoveDirections.HasFlag(PanTiltDirection.Top) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.Top) ? Visibility.Visible : Visibility.Collapsed;
+            ImgRight.Visibility = ptzCapabilities.SupportedStepMoveDirections.HasFlag(PanTiltDirection.Right) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.Right) ? Visibility.Visible : Visibility.Collapsed;
+            ImgBottom.Visibility = ptzCapabilities.SupportedStepMoveDirections.HasFlag(PanTiltDirection.Bottom) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.Bottom) ? Visibility.Visible : Visibility.Collapsed;
+            ImgLeftTop.Visibility = ptzCapabilities.SupportedStepMoveDirections.HasFlag(PanTiltDirection.LeftTop) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.LeftTop) ? Visibility.Visible : Visibility.Collapsed;
+            ImgRightTop.Visibility = ptzCapabilities.SupportedStepMoveDirections.HasFlag(PanTiltDirection.RightTop) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.RightTop) ? Visibility.Visible : Visibility.Collapsed;
+            ImgRightBottom.Visibility = ptzCapabilities.SupportedStepMoveDirections.HasFlag(PanTiltDirection.RightBottom) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.RightBottom) ? Visibility.Visible : Visibility.Collapsed;
+            ImgLeftBottom.Visibility = ptzCapabilities.SupportedStepMoveDirections.HasFlag(PanTiltDirection.LeftBottom) || ptzCapabilities.SupportedContiniousMoveDirections.HasFlag(PanTiltDirection.LeftBottom) ? Visibility.Visible : Visibility.Collapsed;
             Cursor = ptzCapabilities.MoveToSupports ? Cursors.Stylus : Cursors.Arrow;
         }
 

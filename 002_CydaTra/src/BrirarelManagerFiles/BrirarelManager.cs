@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
+using System.Xml.Linq;
 using CydaTra.Utils;
 
 namespace CydaTra.BrirarelManagerFiles
@@ -75,6 +77,31 @@ namespace CydaTra.BrirarelManagerFiles
                 }
                 return channel;
             }
+        }
+
+        /// <summary>
+        /// Запрашивает у сервера канала записанные в архив интервалы между from и to (UTC) и передаёт их callback
+        /// </summary>
+        public void GetArchiveFragments(Guid channelId, GotArchiveFragmentsEventHandler callback, DateTime from, DateTime to)
+        {
+            var channel = ServerConfig.AvailableChannels.First(c => c.Id == channelId);
+            var uri = new Uri(string.Format("{0}/archive?login={1}&password={2}&channelid={3}&from={4}&to={5}",
+                GetServerUrlByServerId(channel.AttachedToServer), Username, Password, channelId,
+                Uri.EscapeDataString(from.ToString(WebSlUtils.TimestampFormat, CultureInfo.InvariantCulture)),
+                Uri.EscapeDataString(to.ToString(WebSlUtils.TimestampFormat, CultureInfo.InvariantCulture))));
+            WebGet.Start(uri, answer =>
+            {
+                if (answer == null)
+                {
+                    return;
+                }
+                var fragments = XElement.Parse(answer).Elements("Fragment").Select(f => new ArchiveFragment
+                {
+                    StartTime = ((DateTime)f.Attribute("StartTime")).ToUniversalTime(),
+                    EndTime = ((DateTime)f.Attribute("EndTime")).ToUniversalTime()
+                }).ToList();
+                callback(this, new GotArchiveFragmentsEventArgs { ChannelId = channelId, FromTime = from, ToTime = to, Fragments = fragments });
+            });
         }
 
         public abstract void UpdateCameras();
