@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Controls;
 
 namespace CameraView.Grids
@@ -224,7 +225,7 @@ namespace CameraView.Grids
             {
                 var newSortedList = new List<GridTypes>();
            
-                foreach (GridTypes v in Enum.GetValues(typeof(GridTypes)))
+                foreach (GridTypes v in typeof(GridTypes).GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => f.GetValue(null)))
                 {
                     if ((int)v == 0) continue;
                     int indexForInsert = 0;

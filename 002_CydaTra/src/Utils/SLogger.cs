@@ -7,7 +7,7 @@ namespace CydaTra.Utils
     {
         public static void LogException(Exception ex)
         {
-            Debug.WriteLine(ex);
+            Debug.WriteLine(ex.ToString());
         }
     }
 }

@@ -1,0 +1,21 @@
+using System.Windows;
+using CameraView.LoginPageBehavours;
+using CydaTra;
+
+namespace CameraView
+{
+    public partial class App : Application
+    {
+        public App()
+        {
+            InitializeComponent();
+        }
+
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            // запрос configex не передаёт организацию серверу, поэтому её поле на странице входа скрыто
+            PlatformDependentCreator.Instance.RegisterInterfaceRealization(typeof(LoginPageOrganizationBehaviour), typeof(OrganizationColapsedBehavour));
+            RootVisual = new MainPage();
+        }
+    }
+}
