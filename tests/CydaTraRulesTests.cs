@@ -6,6 +6,7 @@ using System.Threading;
 using CydaTra;
 using CydaTra.BrirarelManagerFiles;
 using CydaTra.ConfigObjects;
+using CydaTra.Sound;
 using CydaTra.Stat;
 using CydaTra.Utils;
 using Xunit;
@@ -182,6 +183,18 @@ namespace Tests
             Assert.True(utils.TryParseEnum("by180degree", out mode));
             Assert.Equal(RotationModes.By180Degree, mode);
             Assert.False(utils.TryParseEnum("Sideways", out mode));
+        }
+
+        [Fact]
+        public void G711UCodeWordsDecodeToPcm()
+        {
+            Assert.Equal(0, G711UDecoder.Decode(0xFF));
+            Assert.Equal(0, G711UDecoder.Decode(0x7F));
+            Assert.Equal(-32124, G711UDecoder.Decode(0x00));
+            Assert.Equal(32124, G711UDecoder.Decode(0x80));
+            Assert.Equal(-8, G711UDecoder.Decode(0x7E));
+            Assert.Equal(924, G711UDecoder.Decode(0xCF));
+            Assert.Equal(new byte[] { 0x84, 0x82, 0x7C, 0x7D }, G711UDecoder.DecodeToPcm(new byte[] { 0x00, 0x80 }));
         }
 
         private static byte[] Hex(string hex)
