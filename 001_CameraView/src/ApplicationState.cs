@@ -4,6 +4,7 @@ using System.IO.IsolatedStorage;
 using System.Runtime.Serialization;
 using System.Windows.Navigation;
 using CameraView.Grids;
+using CydaTra;
 using CydaTra.BrirarelManagerFiles;
 
 namespace CameraView
@@ -18,9 +19,11 @@ namespace CameraView
         private const string DebugInfoKey = "ShowDebugInfo";
         private const string RatioKey = "Ratio";
         private const string GridConfigKey = "Grid1Config";
+        private const string EnableH264Key = "EnableH264";
 
         static ApplicationState()
         {
+            LibState.EnableH264 = Read(EnableH264Key, true);
             RatioValue = new RatioSettings { Ratio = Read(RatioKey, RatioValues.Auto) };
             GridConfig config;
             if (!Settings.TryGetValue(GridConfigKey, out config) || config.GridsChannels == null)
@@ -65,6 +68,19 @@ namespace CameraView
         {
             get { return Read(DebugInfoKey, false); }
             set { Write(DebugInfoKey, value); }
+        }
+
+        /// <summary>
+        /// Запрашивать H.264 (LibState.EnableH264), с сохранением между запусками
+        /// </summary>
+        public static bool EnableH264
+        {
+            get { return LibState.EnableH264; }
+            set
+            {
+                LibState.EnableH264 = value;
+                Write(EnableH264Key, value);
+            }
         }
 
         public static RatioSettings RatioValue { get; private set; }

@@ -71,7 +71,12 @@ namespace CydaTra
                 if (_frames.Count > (_videoStarted ? StartedQueuedFrames : MaxQueuedFrames))
                 {
                     // отставание: остаётся последняя группа кадров, декодирование продолжится с независимого кадра
-                    int lastIndependent = Array.FindLastIndex(_frames.ToArray(), f => f.IsIndependantFrame());
+                    FrameInfo[] queued = _frames.ToArray();
+                    int lastIndependent = queued.Length - 1;
+                    while (lastIndependent > 0 && !queued[lastIndependent].IsIndependantFrame())
+                    {
+                        lastIndependent--;
+                    }
                     for (int i = 0; i < lastIndependent; i++)
                     {
                         _frames.Dequeue();

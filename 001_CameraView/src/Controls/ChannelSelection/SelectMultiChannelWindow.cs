@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CameraView.Localization;
 using CydaTra.ConfigObjects;
-using CydaTra.Helpers;
 using System.Windows.Controls;
 using System.Windows;
 
