@@ -4,7 +4,6 @@ using System.Security.Cryptography;
 using System.Text;
 using CameraView;
 using CameraView.Grids;
-using CydaTra;
 using Xunit;
 
 namespace Tests
@@ -29,26 +28,6 @@ namespace Tests
                 {
                     Assert.Equal(string.Concat(md5.ComputeHash(data).Select(b => b.ToString("x2"))), Md5(data));
                 }
-            }
-        }
-
-        [Fact]
-        public void LoginWithTheMcMD5HashIsAcceptedByTheServer()
-        {
-            using (var server = new StandInServer())
-            {
-                var manager = PlatformDependentCreator.Instance.GetBrirarelManager();
-                ConfigLoadedEventArgs result = null;
-                var done = new System.Threading.ManualResetEvent(false);
-                manager.ConfigLoadedEvent += (sender, args) =>
-                {
-                    result = args;
-                    done.Set();
-                };
-                // as Login.Md5Hash does
-                manager.GetConfigAsync("127.0.0.1", server.Server.Port.ToString(), "admin", "", Md5(Encoding.UTF8.GetBytes("admin")));
-                Assert.True(done.WaitOne(10000));
-                Assert.Equal(ConfigLoadedEventArgs.StatusResult.Ok, result.Result);
             }
         }
 

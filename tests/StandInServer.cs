@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using BrirarelServer;
+using CameraView;
 using CydaTra;
 using CydaTra.BrirarelManagerFiles;
 using CydaTra.Utils;
@@ -43,20 +44,7 @@ namespace Tests
             }
         }
 
-        public static string Md5Hex(string password)
-        {
-            using (var md5 = System.Security.Cryptography.MD5.Create())
-            {
-                var sb = new StringBuilder();
-                foreach (var b in md5.ComputeHash(Encoding.UTF8.GetBytes(password)))
-                {
-                    sb.Append(b.ToString("x2"));
-                }
-                return sb.ToString();
-            }
-        }
-
-        /// <summary>Logs in as Login.xaml.cs does, through the manager that PlatformDependentCreator gives.</summary>
+        /// <summary>Logs in as Login.xaml.cs does (password hashed by McMD5), through the manager that PlatformDependentCreator gives.</summary>
         public static ConfigLoadedEventArgs Login(BrirarelManager manager, int port, string login, string password)
         {
             ConfigLoadedEventArgs result = null;
@@ -66,7 +54,7 @@ namespace Tests
                 result = args;
                 done.Set();
             };
-            manager.GetConfigAsync("127.0.0.1", port.ToString(), login, "", Md5Hex(password));
+            manager.GetConfigAsync("127.0.0.1", port.ToString(), login, "", new McMD5 { ValueAsByte = Encoding.UTF8.GetBytes(password) }.FingerPrint);
             Assert.True(done.WaitOne(10000), "no answer to the login");
             return result;
         }
