@@ -224,31 +224,32 @@ namespace CameraView.Brirarel
 
         private void UpdateState()
         {
-            string state = string.Empty;
-            if (_description == null)
-            {
-                state = string.Empty;
-            }
-            else if (_channelState == "NoConnection")
-            {
-                state = Localization.Localization.NoConnectionText;
-            }
-            else if (ArchiveMode && !ArchiveStopped && _frameReceived && Common.IsTimeOver(_lastFrameTick, EndOfArchiveTimeoutMs))
-            {
-                state = Localization.Localization.EndOfArchiveString;
-            }
-            else if (!_frameReceived)
-            {
-                state = Localization.Localization.RequestingStreamStatusString;
-            }
-            else if (!Displayer.CanShowTimestamp)
-            {
-                state = Localization.Localization.BufferingStatusString;
-            }
+            string state = StateText();
             if (TbState.Text != state)
             {
                 TbState.Text = state;
             }
+        }
+
+        private string StateText()
+        {
+            if (_description == null)
+            {
+                return string.Empty;
+            }
+            if (_channelState == "NoConnection")
+            {
+                return Localization.Localization.NoConnectionText;
+            }
+            if (ArchiveMode && !ArchiveStopped && _frameReceived && Common.IsTimeOver(_lastFrameTick, EndOfArchiveTimeoutMs))
+            {
+                return Localization.Localization.EndOfArchiveString;
+            }
+            if (!_frameReceived)
+            {
+                return Localization.Localization.RequestingStreamStatusString;
+            }
+            return Displayer.CanShowTimestamp ? string.Empty : Localization.Localization.BufferingStatusString;
         }
 
         /// <summary>
