@@ -10,7 +10,7 @@ namespace CydaTra
     /// Источник видео H.264 (Annex B, SPS и PPS в потоке) для MediaElement (только Silverlight).
     /// Открытие медиа завершается, когда известно разрешение (SetResolution); кадры отдаются по мере поступления
     /// </summary>
-    public class H264MediaStreamSource : MediaStreamSource
+    public class H264MediaStreamSource : LiveMediaStreamSource
     {
         private const int MaxQueuedFrames = 100;
         private const int StartedQueuedFrames = 25;
@@ -115,10 +115,7 @@ namespace CydaTra
                 streamAttributes[MediaStreamAttributeKeys.Height] = _height.ToString();
                 _description = new MediaStreamDescription(MediaStreamType.Video, streamAttributes);
             }
-            var sourceAttributes = new Dictionary<MediaSourceAttributesKeys, string>();
-            sourceAttributes[MediaSourceAttributesKeys.Duration] = "0";
-            sourceAttributes[MediaSourceAttributesKeys.CanSeek] = "false";
-            ReportOpenMediaCompleted(sourceAttributes, new[] { _description });
+            ReportLiveMediaOpened(_description);
         }
 
         protected override void GetSampleAsync(MediaStreamType mediaStreamType)
@@ -153,21 +150,6 @@ namespace CydaTra
                 }
             }
             ReportGetSampleCompleted(new MediaStreamSample(_description, new MemoryStream(frame.Frame), 0, frame.Frame.Length, timestamp, _emptyAttributes));
-        }
-
-        protected override void SeekAsync(long seekToTime)
-        {
-            ReportSeekCompleted(seekToTime);
-        }
-
-        protected override void SwitchMediaStreamAsync(MediaStreamDescription mediaStreamDescription)
-        {
-            throw new NotSupportedException();
-        }
-
-        protected override void GetDiagnosticAsync(MediaStreamSourceDiagnosticKind diagnosticKind)
-        {
-            throw new NotSupportedException();
         }
 
         protected override void CloseMedia()

@@ -11,7 +11,7 @@ namespace CydaTra.Sound
     /// Источник звука для MediaElement (только Silverlight): звуковые кадры G.711u из очереди
     /// воспроизводятся как PCM 16 бит, 8 кГц, моно; пока кадров нет, отдаётся тишина
     /// </summary>
-    public class BrirarelAudioMediaStreamSource : MediaStreamSource
+    public class BrirarelAudioMediaStreamSource : LiveMediaStreamSource
     {
         private const int SampleRate = 8000;
         private const int SilenceMs = 20;
@@ -41,10 +41,7 @@ namespace CydaTra.Sound
             var streamAttributes = new Dictionary<MediaStreamAttributeKeys, string>();
             streamAttributes[MediaStreamAttributeKeys.CodecPrivateData] = WaveFormat;
             _description = new MediaStreamDescription(MediaStreamType.Audio, streamAttributes);
-            var sourceAttributes = new Dictionary<MediaSourceAttributesKeys, string>();
-            sourceAttributes[MediaSourceAttributesKeys.Duration] = "0";
-            sourceAttributes[MediaSourceAttributesKeys.CanSeek] = "false";
-            ReportOpenMediaCompleted(sourceAttributes, new[] { _description });
+            ReportLiveMediaOpened(_description);
         }
 
         protected override void GetSampleAsync(MediaStreamType mediaStreamType)
@@ -55,21 +52,6 @@ namespace CydaTra.Sound
             var sample = new MediaStreamSample(_description, new MemoryStream(pcm), 0, pcm.Length, _timestamp, duration, _emptyAttributes);
             _timestamp += duration;
             ReportGetSampleCompleted(sample);
-        }
-
-        protected override void SeekAsync(long seekToTime)
-        {
-            ReportSeekCompleted(seekToTime);
-        }
-
-        protected override void SwitchMediaStreamAsync(MediaStreamDescription mediaStreamDescription)
-        {
-            throw new NotSupportedException();
-        }
-
-        protected override void GetDiagnosticAsync(MediaStreamSourceDiagnosticKind diagnosticKind)
-        {
-            throw new NotSupportedException();
         }
 
         protected override void CloseMedia()
