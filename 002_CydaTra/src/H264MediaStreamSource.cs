@@ -26,7 +26,8 @@ namespace CydaTra
         private bool _opened;
         private bool _sampleRequested;
         private bool _videoStarted;
-        private DateTime? _firstTimeStamp;
+        private DateTime _openedAt;
+        private long _lastSampleTime;
 
         public bool IsResolutionSet()
         {
@@ -109,6 +110,7 @@ namespace CydaTra
                     return;
                 }
                 _opened = true;
+                _openedAt = DateTime.UtcNow;
                 var streamAttributes = new Dictionary<MediaStreamAttributeKeys, string>();
                 streamAttributes[MediaStreamAttributeKeys.VideoFourCC] = "H264";
                 streamAttributes[MediaStreamAttributeKeys.Width] = _width.ToString();
@@ -138,11 +140,8 @@ namespace CydaTra
             lock (_locker)
             {
                 frame = _frames.Dequeue();
-                if (!_firstTimeStamp.HasValue)
-                {
-                    _firstTimeStamp = frame.TimeStamp;
-                }
-                timestamp = Math.Max(0, (frame.TimeStamp - _firstTimeStamp.Value).Ticks);
+                // время передачи с открытия источника: часы MediaElement идут по нему при любой скорости и направлении архива
+                timestamp = _lastSampleTime = Math.Max(_lastSampleTime, (DateTime.UtcNow - _openedAt).Ticks);
                 _shownTimeStamps.Enqueue(frame.TimeStamp);
                 while (_shownTimeStamps.Count > MaxQueuedFrames)
                 {

@@ -41,8 +41,7 @@ namespace CydaTra.BrirarelManagerFiles
             _stopped = false;
             _request = (HttpWebRequest)WebRequestCreator.ClientHttp.Create(Source);
             _request.AllowReadStreamBuffering = false;
-            // the stream is read for as long as the session lasts: on a thread of its own
-            new Thread(Receive) { IsBackground = true, Name = "FrameReceiver " + ServerId }.Start(_request);
+            _request.BeginGetResponse(ResponseCallback, _request);
         }
 
         public void Stop()
@@ -54,12 +53,28 @@ namespace CydaTra.BrirarelManagerFiles
             }
         }
 
+        private void ResponseCallback(IAsyncResult ar)
+        {
+            try
+            {
+                WebResponse response = ((HttpWebRequest)ar.AsyncState).EndGetResponse(ar);
+                // the stream is read for as long as the session lasts: on a thread of its own
+                new Thread(Receive) { IsBackground = true, Name = "FrameReceiver " + ServerId }.Start(response);
+            }
+            catch (Exception ex)
+            {
+                if (!_stopped)
+                {
+                    SLogger.LogException(ex);
+                }
+            }
+        }
+
         private void Receive(object state)
         {
             try
             {
-                var request = (HttpWebRequest)state;
-                using (WebResponse response = request.EndGetResponse(request.BeginGetResponse(null, null)))
+                using (var response = (WebResponse)state)
                 using (Stream stream = response.GetResponseStream())
                 {
                     while (!_stopped && ReadPart(stream))

@@ -54,6 +54,16 @@ namespace CydaTra.Sound
             ReportGetSampleCompleted(sample);
         }
 
+        /// <summary>
+        /// Stop у MediaElement возвращает позицию к началу: время сэмплов тоже, накопленный звук сбрасывается
+        /// </summary>
+        protected override void SeekAsync(long seekToTime)
+        {
+            _timestamp = seekToTime;
+            _queue.Clear();
+            base.SeekAsync(seekToTime);
+        }
+
         protected override void CloseMedia()
         {
             _queue.Clear();
