@@ -15,7 +15,7 @@ namespace BrirarelServer
             }
             var server = new Server(args[1]);
             server.Start(int.Parse(args[0]));
-            Console.WriteLine("Stand-in video server on http://127.0.0.1:{0}/ serving {1}", server.Port, args[1]);
+            Console.WriteLine("Stand-in video server on http://127.0.0.1:{0}/ and http://localhost:{0}/ serving {1}", server.Port, args[1]);
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }

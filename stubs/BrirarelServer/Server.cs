@@ -1,4 +1,4 @@
-// Stand-in video server (see README.md): HttpListener on 127.0.0.1 answering the client's requests.
+// Stand-in video server (see README.md): HttpListener on 127.0.0.1 and localhost answering the client's requests.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -19,6 +19,11 @@ namespace BrirarelServer
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<Guid, Session> _sessions = new Dictionary<Guid, Session>();
         private volatile bool _running;
+
+        /// <summary>Lets a Silverlight application from another host or port make its requests (all paths, any headers).</summary>
+        private const string ClientAccessPolicy = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<access-policy><cross-domain-access><policy>"
+            + "<allow-from http-request-headers=\"*\"><domain uri=\"*\" /></allow-from>"
+            + "<grant-to><resource path=\"/\" include-subpaths=\"true\" /></grant-to></policy></cross-domain-access></access-policy>";
 
         public Server(string dataFolder)
         {
@@ -50,6 +55,7 @@ namespace BrirarelServer
         {
             Port = port;
             _listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
+            _listener.Prefixes.Add(string.Format("http://localhost:{0}/", port));
             _listener.Start();
             _running = true;
             new Thread(Listen) { IsBackground = true, Name = "BrirarelServer " + port }.Start();
@@ -111,6 +117,9 @@ namespace BrirarelServer
                         break;
                     case "/ptz":
                         PtzCommand(context, user, query);
+                        break;
+                    case "/clientaccesspolicy.xml":
+                        Reply(context, 200, ClientAccessPolicy, "text/xml");
                         break;
                     default:
                         Reply(context, 404, "Not found");
@@ -324,11 +333,11 @@ namespace BrirarelServer
             output.Flush();
         }
 
-        private static void Reply(HttpListenerContext context, int status, string text)
+        private static void Reply(HttpListenerContext context, int status, string text, string contentType = "text/plain")
         {
             var bytes = Encoding.UTF8.GetBytes(text);
             context.Response.StatusCode = status;
-            context.Response.ContentType = "text/plain; charset=utf-8";
+            context.Response.ContentType = contentType + "; charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
