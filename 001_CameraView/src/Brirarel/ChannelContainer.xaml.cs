@@ -90,6 +90,7 @@ namespace CameraView.Brirarel
                     return;
                 }
                 LastChannelId = value.Id;
+                ReplaceDisplayer();
                 Displayer.SetRotationAngle(value.GetRotationDegree());
                 if (ApplicationState.Brirarel != null)
                 {
@@ -98,6 +99,19 @@ namespace CameraView.Brirarel
                 }
                 UpdatePtz();
             }
+        }
+
+        /// <summary>
+        /// Дисплей хранит состояние одного потока (начатый H.264, разрешение): новому каналу - новый дисплей
+        /// </summary>
+        private void ReplaceDisplayer()
+        {
+            int index = VideoGrid.Children.IndexOf(Displayer);
+            Displayer.StreamNotSupported -= Displayer_StreamNotSupported;
+            Displayer.Dispose();
+            Displayer = new H264Displayer();
+            Displayer.StreamNotSupported += Displayer_StreamNotSupported;
+            VideoGrid.Children[index] = Displayer;
         }
 
         public bool Selected
@@ -342,7 +356,11 @@ namespace CameraView.Brirarel
         private void UpdatePtz()
         {
             bool ptzShown = FullScreenMode && !ArchiveMode && !PreviewMode && _description != null && _description.IsPtzOn && ApplicationState.Brirarel != null;
-            if (ptzShown && _ptzRequester == null)
+            if (!ptzShown)
+            {
+                ClosePtz();
+            }
+            else if (_ptzRequester == null)
             {
                 _ptzRequester = new PtzRequester(ApplicationState.Brirarel, _description);
                 Ptz.SetPtzRequester(_ptzRequester);

@@ -86,6 +86,14 @@ namespace CameraView.Controls
         }
 
         /// <summary>
+        /// Отпускание левой над кнопками PTZ: не доходит до картинки, щелчок по которой поворачивает камеру к точке
+        /// </summary>
+        private void GrControl_OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            e.Handled = true;
+        }
+
+        /// <summary>
         /// Нажатие левой объекта схемы "Вверх"
         /// </summary>
         private void UpElement_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -108,6 +108,8 @@ namespace CameraView.Views
                 cell.MouseLeftButtonDown += Cell_MouseLeftButtonDown;
             }
             _manager.AddCameras(_cells.ToArray());
+            // ячейки запущены до разметки: их размеры - после неё
+            _manager.UpdateCahnnelsWithDelay();
         }
 
         private void Page_SizeChanged(object sender, SizeChangedEventArgs e)

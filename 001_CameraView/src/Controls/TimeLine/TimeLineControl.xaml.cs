@@ -190,6 +190,8 @@ namespace CameraView.Controls.TimeLine
 
         private void Scale_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            // двойной щелчок по шкале не должен дойти до полноэкранного окна и закрыть его
+            e.Handled = true;
             if (_to <= _from)
             {
                 return;
