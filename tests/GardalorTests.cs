@@ -24,6 +24,10 @@ namespace Tests
             Assert.Equal(8, grown.Data.Length);
             Assert.Equal(3, grown.Length);
             Assert.Equal(new byte[] { 4, 5, 6 }, grown.GetBytesCopy());
+
+            var shrunk = slice.GetCopyOptimizedForBytes(2);
+            Assert.Equal(2, shrunk.Length);
+            Assert.Equal(new byte[] { 4, 5 }, shrunk.GetBytesCopy());
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace Gardalor
             if (minLen > reusableArray.Length)
                 minLen = reusableArray.Length;
             Buffer.BlockCopy(reusableArray.Data, reusableArray.Offset, buf, 0, minLen);
-            return new ReusableArray<byte>(buf, 0, reusableArray.Length);
+            return new ReusableArray<byte>(buf, 0, minLen);
         }
     }
 }

@@ -69,6 +69,8 @@ namespace Gardalor.Analysis
             this._width = mMap._width;
             this._height = mMap._height;
             this.Source = mMap.Source;
+            if (mMap.ColorMap != null)
+                this.ColorMap = (byte[])mMap.ColorMap.Clone();
 
             int motionObjsCount = mMap.MotionObjectsCount;
             this.motionObjects = new List<MotionObject>(motionObjsCount);

@@ -131,6 +131,7 @@ namespace Gardalor.Analysis
             maxY = mo.maxY;
             motionX = (short[])mo.motionX.Clone();
             motionY = (short[])mo.motionY.Clone();
+            Info = mo.Info;
 
             if (mo.ObjectDescription != null) ObjectDescription = mo.ObjectDescription.Clone();
         }

@@ -50,8 +50,10 @@ namespace Gardalor.Archiving
         {
             this.maxCompareOrder = 0;
             this.Limit = null;
+            this.Offset = null;
             this.Comparisons.Clear();
             this.OrderByMap.Clear();
+            this.UpdateMap.Clear();
         }
 
         /// <summary>
