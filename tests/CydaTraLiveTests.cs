@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using CydaTra;
 using CydaTra.BrirarelManagerFiles;
 using CydaTra.ConfigObjects;
+using CydaTra.PTZ;
 using CydaTra.Utils;
 using Xunit;
 
@@ -46,6 +48,61 @@ namespace Tests
                 StandInServer.Login(creator.GetBrirarelManager(), _server.Server.Port, "guard", "guard").Result);
             Assert.Equal(ConfigLoadedEventArgs.StatusResult.Fail,
                 StandInServer.Login(creator.GetBrirarelManager(), BrirarelServer.Server.FindFreePort(), "admin", "admin").Result);
+        }
+
+        [Fact]
+        public void ALoginWithReservedCharactersIsUnderstoodByEveryRequest()
+        {
+            _server.Server.Site.Users.Add(new BrirarelServer.User { Login = "R&D #1+2", Password = "night", Group = "Operators", Mobile = true });
+            var manager = PlatformDependentCreator.Instance.GetBrirarelManager();
+            Assert.Equal(ConfigLoadedEventArgs.StatusResult.Ok, StandInServer.Login(manager, _server.Server.Port, "R&D #1+2", "night").Result);
+
+            var entrance = manager.GetFrameChannel(StandInServer.Entrance);
+            var cell = Guid.NewGuid();
+            var queue = new VideoSoundQueue();
+            entrance.AttachVideoQueue(cell, queue, null, 320, 240, false, 10);
+            manager.UpdateCameras();
+            Assert.NotNull(StandInServer.WaitFor(queue, f => true));
+            entrance.FullDetachFromQueue(cell);
+            manager.UpdateCameras();
+
+            var fragments = new ManualResetEvent(false);
+            manager.GetArchiveFragments(StandInServer.Entrance, (sender, args) => fragments.Set(), DateTime.UtcNow.AddDays(-30), DateTime.UtcNow);
+            Assert.True(fragments.WaitOne(10000));
+            var gotCaps = new ManualResetEvent(false);
+            var ptz = new PtzRequester(manager, manager.ServerConfig.AvailableChannels.Single(c => c.Id == StandInServer.Parking));
+            ptz.GotPtzCaps += (sender, args) => gotCaps.Set();
+            Assert.True(gotCaps.WaitOne(10000) || ptz.PtzCapabilities != null);
+        }
+
+        [Fact]
+        public void AReceiverStartedAgainReadsOnlyItsNewSession()
+        {
+            var manager = _server.LoginAsAdmin();
+            var receiver = new FrameReceiver { Source = new Uri(manager.GetServerUrlByServerId(Guid.Empty) + "/data?login=admin&password=" + manager.Password) };
+            var sessions = new List<Guid>();
+            var started = new AutoResetEvent(false);
+            receiver.Started += (sender, args) =>
+            {
+                lock (sessions)
+                {
+                    sessions.Add(receiver.SessionId);
+                }
+                started.Set();
+            };
+            receiver.Start();
+            Assert.True(started.WaitOne(10000));
+            receiver.Stop();
+            Thread.Sleep(500);
+            receiver.Start();
+            Assert.True(started.WaitOne(10000));
+            Thread.Sleep(500);
+            receiver.Stop();
+            lock (sessions)
+            {
+                Assert.Equal(2, sessions.Count);
+                Assert.NotEqual(sessions[0], sessions[1]);
+            }
         }
 
         [Fact]

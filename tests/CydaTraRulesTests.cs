@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using CydaTra;
 using CydaTra.BrirarelManagerFiles;
@@ -64,6 +67,105 @@ namespace Tests
             Assert.Single(queried.Where(q => q.isinfochannel == null));
             Assert.Equal("false", queried[0].rawh264);
             Assert.Equal("alternative", queried[0].streamtype);
+
+            var archive = new FrameChannel(new ChannelDescription { MainStreamFormat = VideoStreamFormats.MJPEG }) { ChannelId = Guid.NewGuid() };
+            archive.AttachVideoArchiveQueue(full, new VideoSoundQueue(), DateTime.UtcNow);
+            archive.AttachSoundQueue(full, new FrameQueue<SoundFrameInfo>());
+            Guid realTime = archive.RealTimeQueryId;
+            var played = archive.GetQueriedChannels().Single();
+            Assert.Equal("on", played.sound);
+            Assert.Equal(archive.ArchiveQueryId, played.QueryId);
+            Assert.Equal(realTime, archive.RealTimeQueryId);
+        }
+
+        [Fact]
+        public void FramesReachViewersWhileOthersAttachAndDetach()
+        {
+            var channel = new FrameChannel(new ChannelDescription { MainStreamFormat = VideoStreamFormats.MJPEG }) { ChannelId = Guid.NewGuid(), IsBufferingOn = false };
+            var viewer = new VideoSoundQueue();
+            channel.AttachVideoQueue(Guid.NewGuid(), viewer);
+            var end = DateTime.UtcNow.AddMilliseconds(500);
+            var others = new Thread(() =>
+            {
+                while (DateTime.UtcNow < end)
+                {
+                    var id = Guid.NewGuid();
+                    channel.AttachVideoQueue(id, new VideoSoundQueue());
+                    channel.FullDetachFromQueue(id);
+                }
+            });
+            others.Start();
+            Exception error = null;
+            try
+            {
+                while (DateTime.UtcNow < end)
+                {
+                    channel.SetVideoFrame(Jpeg(1, DateTime.UtcNow));
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+            }
+            others.Join();
+            Assert.Null(error);
+            Assert.True(viewer.Count > 0);
+        }
+
+        /// <summary>Answers one configuration request with the body parts, sent 200 ms apart, then closes (or resets) the connection.</summary>
+        private static ConfigLoadedEventArgs LoginToRawServer(string headers, params byte[][] parts)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var answering = new Thread(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                {
+                    var stream = client.GetStream();
+                    var request = new StreamReader(stream, Encoding.ASCII);
+                    while (!string.IsNullOrEmpty(request.ReadLine()))
+                    {
+                    }
+                    var head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/xml; charset=utf-8\r\n" + headers + "\r\nConnection: close\r\n\r\n");
+                    stream.Write(head, 0, head.Length);
+                    foreach (var part in parts)
+                    {
+                        stream.Write(part, 0, part.Length);
+                        stream.Flush();
+                        Thread.Sleep(200);
+                    }
+                }
+            });
+            answering.Start();
+            try
+            {
+                return StandInServer.Login(PlatformDependentCreator.Instance.GetBrirarelManager(), ((IPEndPoint)listener.LocalEndpoint).Port, "admin", "admin");
+            }
+            finally
+            {
+                answering.Join();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void ConfigurationAnswersAreDecodedWholeOrEndInFail()
+        {
+            var config = Encoding.UTF8.GetBytes("<Configuration><Servers /><Channels><ChannelInfo Id=\"" + Guid.NewGuid() + "\" Name=\"Въезд\" AttachedToServer=\"" +
+                Guid.NewGuid() + "\" IsDisabled=\"false\"><Streams /></ChannelInfo></Channels></Configuration>");
+            int split = Array.IndexOf(config, (byte)0xD0) + 1; // inside the two bytes of the first letter of the name
+            var ok = LoginToRawServer("Content-Length: " + config.Length, config.Take(split).ToArray(), config.Skip(split).ToArray());
+            Assert.Equal(ConfigLoadedEventArgs.StatusResult.Ok, ok.Result);
+            Assert.Equal("Въезд", ok.ServerConfig.AvailableChannels.Single().Name);
+
+            var broken = Encoding.UTF8.GetBytes("<Configuration><Servers>");
+            var foreignGroup = Encoding.UTF8.GetBytes("<Configuration><Servers /><Channels /><RootSecurityObject /><UserGroup xmlns=\"urn:other\"><Name>x</Name></UserGroup></Configuration>");
+            Assert.Equal(ConfigLoadedEventArgs.StatusResult.Fail, LoginToRawServer("Content-Length: 0").Result);
+            Assert.Equal(ConfigLoadedEventArgs.StatusResult.Fail, LoginToRawServer("Content-Length: " + broken.Length, broken).Result);
+            Assert.Equal(ConfigLoadedEventArgs.StatusResult.Fail, LoginToRawServer("Content-Length: " + foreignGroup.Length, foreignGroup).Result);
+            // the connection breaks off in the middle of a chunk
+            Assert.Equal(ConfigLoadedEventArgs.StatusResult.Fail, LoginToRawServer("Transfer-Encoding: chunked",
+                Encoding.ASCII.GetBytes((config.Length + 100).ToString("x") + "\r\n"), config).Result);
         }
 
         [Fact]

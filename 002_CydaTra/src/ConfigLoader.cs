@@ -140,7 +140,7 @@ namespace CydaTra
 
             string requestUrl = string.Format(
                 "{0}/configex?login={1}&password={2}&random={3}&whoami={4}",
-                ipP, username, password, Guid.NewGuid(), GetWhoAmI());
+                ipP, Uri.EscapeDataString(username), Uri.EscapeDataString(password), Guid.NewGuid(), GetWhoAmI());
             return requestUrl;
         }
 
@@ -179,10 +179,10 @@ namespace CydaTra
                 if (read > 0)
                 {
                     var charBuffer = new Char[BufferSize];
+                    int charCount = 0;
                     if (confRequestState.StreamDecode != null)
-                        confRequestState.StreamDecode.GetChars(confRequestState.BufferRead, 0, read, charBuffer, 0);
-                    confRequestState.RequestData.Append(
-                        Encoding.UTF8.GetString(confRequestState.BufferRead, 0, read));
+                        charCount = confRequestState.StreamDecode.GetChars(confRequestState.BufferRead, 0, read, charBuffer, 0);
+                    confRequestState.RequestData.Append(charBuffer, 0, charCount);
 
                     if (confRequestState.BufferRead != null)
                         responseStream.BeginRead(confRequestState.BufferRead, 0, BufferSize, ConfigReadCallBack,
@@ -194,6 +194,10 @@ namespace CydaTra
                     {
                         ProcessConfigResp(confRequestState);
                     }
+                    else
+                    {
+                        confRequestState.FireConfigLoadedEvent(new ConfigLoadedEventArgs { Result = ConfigLoadedEventArgs.StatusResult.Fail });
+                    }
                     responseStream.Close();
                 }
             }
@@ -201,6 +205,9 @@ namespace CydaTra
             {
                 SLogger.LogException(ex);
                 Console.WriteLine(ex);
+                var confRequestState = (RequestState) asyncResult.AsyncState;
+                confRequestState.ResponseStream.Close();
+                confRequestState.FireConfigLoadedEvent(new ConfigLoadedEventArgs { Result = ConfigLoadedEventArgs.StatusResult.Fail });
             }
         }
 
@@ -250,6 +257,7 @@ namespace CydaTra
             catch (Exception ex)
             {
                 SLogger.LogException(ex);
+                rs.FireConfigLoadedEvent(new ConfigLoadedEventArgs { Result = ConfigLoadedEventArgs.StatusResult.Fail });
             }
         }
 
@@ -259,7 +267,8 @@ namespace CydaTra
 
             string serversStr = confReader.ReadOuterXml().Trim(' ', '\n');
             var serversReader = XmlReader.Create(new StringReader(serversStr));
-            while (serversReader.ReadToFollowing("ServerInfo"))
+            // после ReadOuterXml читатель уже может стоять на следующем элементе
+            while (serversReader.IsStartElement("ServerInfo") || serversReader.ReadToFollowing("ServerInfo"))
             {
                 string serverInfoStr = serversReader.ReadOuterXml();
                 var ser = new XmlSerializer(typeof (XmlServerInfo), null, null, null, nameSpace);
@@ -277,7 +286,7 @@ namespace CydaTra
         private static void ReadSecObjects(XmlReader confReader, XmlSecObjectInfo rootSecObject)
         {
             if (rootSecObject == null) rootSecObject = new XmlSecObjectInfo();
-            if (confReader.ReadToNextSibling("RootSecurityObject"))
+            if (confReader.IsStartElement("RootSecurityObject") || confReader.ReadToNextSibling("RootSecurityObject"))
             {
                 string secObject = confReader.ReadOuterXml().Trim(' ', '\n');
                 var secStrInfos = new Stack<string>();
@@ -298,7 +307,7 @@ namespace CydaTra
             {
                 string chldSecObjectStr = reader.ReadOuterXml().Trim(' ', '\n');
                 var chldReader = XmlReader.Create(new StringReader(chldSecObjectStr));
-                while (chldReader.ReadToFollowing("SecObjectInfo"))
+                while (chldReader.IsStartElement("SecObjectInfo") || chldReader.ReadToFollowing("SecObjectInfo"))
                 {
                     var xmlSecObjectInfo = new XmlSecObjectInfo();
                     curObj.ChildSecObjects.Add(xmlSecObjectInfo);
@@ -311,11 +320,11 @@ namespace CydaTra
                     strInfos.Push(strInfo);
                 }
             }
-            if (reader.ReadToFollowing("ChildChannels"))
+            if (reader.IsStartElement("ChildChannels") || reader.ReadToFollowing("ChildChannels"))
             {
                 string chldChannelsStr = reader.ReadOuterXml().Trim(' ', '\n');
                 var chldReader = XmlReader.Create(new StringReader(chldChannelsStr));
-                while (chldReader.ReadToFollowing("ChannelId"))
+                while (chldReader.IsStartElement("ChannelId") || chldReader.ReadToFollowing("ChannelId"))
                 {
                     Guid channelId;
                     string channelIdStr = chldReader.ReadElementContentAsString();
@@ -328,7 +337,7 @@ namespace CydaTra
         private static UserGroup ReadUserGroup(XmlReader confReader, string nameSpace)
         {
             UserGroup userGroup = null;
-            if (confReader.ReadToNextSibling("UserGroup"))
+            if (confReader.IsStartElement("UserGroup") || confReader.ReadToNextSibling("UserGroup"))
             {
                 string userGroupStr = confReader.ReadOuterXml().Trim(' ', '\n');
                 var ser = new XmlSerializer(typeof (UserGroup), null, null, null, nameSpace);
@@ -351,13 +360,13 @@ namespace CydaTra
 
         private static void ReadChannels(XmlReader confReader, List<ChannelDescription> availableChannels)
         {
-            if (!confReader.ReadToFollowing("Channels"))
+            if (!confReader.IsStartElement("Channels") && !confReader.ReadToFollowing("Channels"))
                 return;
 
             IUtils utils = PlatformDependentCreator.Instance.GetUtils();
             string channels = confReader.ReadOuterXml();
             var xmlChannelslReader = XmlReader.Create(new StringReader(channels));
-            while (xmlChannelslReader.ReadToFollowing("ChannelInfo"))
+            while (xmlChannelslReader.IsStartElement("ChannelInfo") || xmlChannelslReader.ReadToFollowing("ChannelInfo"))
             {
                 if (xmlChannelslReader.GetAttribute("IsDisabled") == "false") {
                     string guidId = xmlChannelslReader.GetAttribute("Id");
@@ -397,6 +406,10 @@ namespace CydaTra
                         }
                     }
                     availableChannels.Add(channelDescription);
+                }
+                else
+                {
+                    xmlChannelslReader.Skip();
                 }
             }
         }

@@ -260,9 +260,12 @@ namespace CydaTra
         {
             if (!videoFrame.IsArchive)
             {
-                foreach (var subs in _realTimeSubscribers)
+                lock (_realTimeSubscribers)
                 {
-                    subs.Value.VideoFrameQueue.Enqueue(videoFrame);
+                    foreach (var subs in _realTimeSubscribers)
+                    {
+                        subs.Value.VideoFrameQueue.Enqueue(videoFrame);
+                    }
                 }
             }
             else if (_archiveSubscriber != null)
@@ -279,11 +282,14 @@ namespace CydaTra
         {
             if (!soundFrame.IsArchive)
             {
-                foreach (var subs in _realTimeSubscribers)
+                lock (_realTimeSubscribers)
                 {
-                    if (subs.Value.SoundFrameQueue != null)
+                    foreach (var subs in _realTimeSubscribers)
                     {
-                        subs.Value.SoundFrameQueue.Enqueue(soundFrame);
+                        if (subs.Value.SoundFrameQueue != null)
+                        {
+                            subs.Value.SoundFrameQueue.Enqueue(soundFrame);
+                        }
                     }
                 }
             }
@@ -295,11 +301,14 @@ namespace CydaTra
 
         public void SetInfoMessage(string xmlInfo)
         {
-            foreach (var subs in _realTimeSubscribers)
+            lock (_realTimeSubscribers)
             {
-                if (subs.Value.InfoQueue != null)
+                foreach (var subs in _realTimeSubscribers)
                 {
-                    subs.Value.InfoQueue.Enqueue(xmlInfo);
+                    if (subs.Value.InfoQueue != null)
+                    {
+                        subs.Value.InfoQueue.Enqueue(xmlInfo);
+                    }
                 }
             }
         }
@@ -443,8 +452,8 @@ namespace CydaTra
             {
                 param.sound = "on";
                 param.soundformat = "g711u";
-                _realTimeQueryId = Guid.NewGuid();
-                param.QueryId = _realTimeQueryId;
+                _archiveQueryId = Guid.NewGuid();
+                param.QueryId = _archiveQueryId;
             }
 
             if (!Description.RequestH264() || !_archiveSubscriber.OneFrameOnly)

@@ -49,8 +49,13 @@ namespace CydaTraExample
                     channel.MainStreamFormat, channel.AlternativetreamFormat, channel.IsSoundOn);
             }
             var chosen = args.Length > 4
-                ? manager.ServerConfig.AvailableChannels.First(c => c.Name == args[4])
-                : manager.ServerConfig.AvailableChannels.First();
+                ? manager.ServerConfig.AvailableChannels.FirstOrDefault(c => c.Name == args[4])
+                : manager.ServerConfig.AvailableChannels.FirstOrDefault();
+            if (chosen == null)
+            {
+                Console.WriteLine("no such channel");
+                return 1;
+            }
             int frames = args.Length > 5 ? int.Parse(args[5]) : 10;
 
             var frameChannel = manager.GetFrameChannel(chosen.Id);

@@ -156,8 +156,7 @@ namespace BrirarelServer
                 new XElement("Channels", Channels.Values.Select(BuildChannelInfo)),
                 BuildSecurityObject(_root.Element("SecurityObject"), "RootSecurityObject"),
                 BuildUserGroup(user));
-            // indented: ConfigLoader reads sibling elements one after another and needs the white space between them
-            var settings = new XmlWriterSettings { OmitXmlDeclaration = true, Indent = true };
+            var settings = new XmlWriterSettings { OmitXmlDeclaration = true };
             var text = new StringBuilder();
             using (var writer = XmlWriter.Create(text, settings))
             {

@@ -86,7 +86,7 @@ namespace CydaTra.BrirarelManagerFiles
         {
             var channel = ServerConfig.AvailableChannels.First(c => c.Id == channelId);
             var uri = new Uri(string.Format("{0}/archive?login={1}&password={2}&channelid={3}&from={4}&to={5}",
-                GetServerUrlByServerId(channel.AttachedToServer), Username, Password, channelId,
+                GetServerUrlByServerId(channel.AttachedToServer), Uri.EscapeDataString(Username), Uri.EscapeDataString(Password), channelId,
                 Uri.EscapeDataString(from.ToString(WebSlUtils.TimestampFormat, CultureInfo.InvariantCulture)),
                 Uri.EscapeDataString(to.ToString(WebSlUtils.TimestampFormat, CultureInfo.InvariantCulture))));
             WebGet.Start(uri, answer =>

@@ -82,7 +82,7 @@ namespace CydaTra.BrirarelManagerFiles
                     };
                     frameReceiver.InfoReady += new GetInfoEventHandler(frameReceiver_InfoReady);
                     frameReceiver.ServerId = key;
-                    frameReceiver.Source = new Uri(string.Format(@"{0}/data?login={1}&password={2}", GetServerUrlByServerId(key), Username, Password));
+                    frameReceiver.Source = new Uri(string.Format(@"{0}/data?login={1}&password={2}", GetServerUrlByServerId(key), Uri.EscapeDataString(Username), Uri.EscapeDataString(Password)));
                     FrameReceivers.Add(key, frameReceiver);
                     frameReceiver.Start();
                 }

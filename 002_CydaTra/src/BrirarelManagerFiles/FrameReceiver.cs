@@ -39,6 +39,8 @@ namespace CydaTra.BrirarelManagerFiles
         public void Start()
         {
             _stopped = false;
+            _bufferPos = 0;
+            _bufferLength = 0;
             _request = (HttpWebRequest)WebRequestCreator.ClientHttp.Create(Source);
             _request.AllowReadStreamBuffering = false;
             _request.BeginGetResponse(ResponseCallback, _request);
@@ -224,7 +226,8 @@ namespace CydaTra.BrirarelManagerFiles
 
         public void Start(string serverUrl, string login, string password, Guid sessionId, string queryXml)
         {
-            var uri = new Uri(string.Format("{0}/update?login={1}&password={2}&sessionid={3}", serverUrl, login, password, sessionId));
+            var uri = new Uri(string.Format("{0}/update?login={1}&password={2}&sessionid={3}", serverUrl,
+                Uri.EscapeDataString(login), Uri.EscapeDataString(password), sessionId));
             var request = (HttpWebRequest)WebRequestCreator.ClientHttp.Create(uri);
             request.Method = "POST";
             request.ContentType = "text/xml; charset=utf-8";

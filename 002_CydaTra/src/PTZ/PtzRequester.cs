@@ -23,7 +23,8 @@ namespace CydaTra.PTZ
         public PtzRequester(BrirarelManager manager, ChannelDescription channel)
         {
             _commandUrl = string.Format("{0}/ptz?login={1}&password={2}&channelid={3}&command=",
-                manager.GetServerUrlByServerId(channel.AttachedToServer), manager.Username, manager.Password, channel.Id);
+                manager.GetServerUrlByServerId(channel.AttachedToServer), Uri.EscapeDataString(manager.Username),
+                Uri.EscapeDataString(manager.Password), channel.Id);
             Presets = new string[0];
             WebGet.Start(new Uri(_commandUrl + "caps"), OnCapsAnswer);
         }

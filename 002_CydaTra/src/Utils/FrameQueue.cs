@@ -64,6 +64,7 @@ namespace CydaTra.Utils
             lock (Queue)
             {
                 Queue.Clear();
+                _wh.Reset();
             }
         }
 	}
