@@ -429,6 +429,10 @@ namespace CameraView.Brirarel
                 return;
             }
             var chd = _brirarel.ServerConfig.AvailableChannels.FirstOrDefault(c => c.Id == args.ChannelId);
+            if (chd == null)
+            {
+                return;
+            }
             ChangeChannel(cameraContainer, chd);
             ApplicationState.Grid1Config.GridsChannels[ApplicationState.Grid1Config.GridType][number] = cameraContainer.Description.Id;
             ApplicationState.SaveGridConfig();

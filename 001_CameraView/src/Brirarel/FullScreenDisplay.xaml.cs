@@ -96,6 +96,10 @@ namespace CameraView.Brirarel
         public void StartVideo(ChannelContainer camera)
         {
             CommonStart(camera);
+            if (ApplicationState.Brirarel == null)
+            {
+                return;
+            }
             _camerasManager.AddCamera(ChannelContainer);
             ChannelContainer.EnableFullScreenView();
             ApplicationState.Brirarel.UpdateCamerasWithDelay();
@@ -125,6 +129,10 @@ namespace CameraView.Brirarel
             ChannelContainer.OneFrameOnlyRequested = true;
             ChannelContainer.FirstTimeStarted = true;
             StartArchiveLocal(camera, startTime, speed, isForward, true);
+            if (ApplicationState.Brirarel == null)
+            {
+                return;
+            }
             _camerasManager.SetInitialArchiveBounds(startTime);
         }
 
@@ -140,6 +148,10 @@ namespace CameraView.Brirarel
         {
            _camerasManager.AddArchiveCamera(ChannelContainer);
             CommonStart(camera);
+            if (ApplicationState.Brirarel == null)
+            {
+                return;
+            }
             _camerasManager.StartArchive(startTime, speed, isForward, oneFrameOnly);
             ChannelContainer.ArchiveSpeed = speed;
             ChannelContainer.IsForward = isForward;

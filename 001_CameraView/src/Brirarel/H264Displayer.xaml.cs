@@ -201,7 +201,7 @@ namespace CameraView.Brirarel
                 return;
             }
             //если все еще буферизируем и таймаут
-            if (Common.IsTimeOver(_firstInitInfoReceivedTick, MaxFrameDisplayTimeoutMs) && _h264StartFrameCount > MaxMediaElementFrameBuffer)
+            if (Common.IsTimeOver(_firstInitInfoReceivedTick, MaxFrameDisplayTimeoutMs) && _h264StartFrameCount >= MaxMediaElementFrameBuffer)
             {
                 State.Text = "";
                 _displayStatusChecktimer.Stop();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using System.Threading;
@@ -13,6 +14,11 @@ using System.Windows.Browser;
 
 namespace CameraView.Views {
     public partial class Login {
+        // characters of the keys that Key does not name: Mac key codes (US layout), without and with Shift
+        private static readonly Dictionary<int, string> MacPunctuationKeys = new Dictionary<int, string> {
+            {24, "=+"}, {27, "-_"}, {30, "]}"}, {33, "[{"}, {39, "'\""}, {41, ";:"}, {42, "\\|"}, {43, ",<"}, {44, "/?"}, {47, ".>"}, {50, "`~"}
+        };
+        private const string ShiftedDigits = ")!@#$%^&*(";
         private bool _isShiftDown;
 
         public Login() {
@@ -64,7 +70,7 @@ namespace CameraView.Views {
                 host = HtmlPage.Document.QueryString["server"];
             }
             var port = HtmlPage.Document.DocumentUri.Port.ToString(CultureInfo.InvariantCulture);
-            if (host.Length == 0 || host.Substring(0, 4) == "file") {
+            if (host.Length == 0 || host.StartsWith("file", StringComparison.Ordinal)) {
                 host = "localhost";
                 port = "8080";
             }
@@ -149,13 +155,23 @@ namespace CameraView.Views {
             }
             string key = e.Key.ToString();
             string keyString = "";
+            string punctuation = GetPunctuation(e, _isShiftDown);
             if (key.Length == 1) {
                 keyString = _isShiftDown ? key : key.ToLower();
+            } else if (punctuation != null) {
+                keyString = punctuation;
             } else if (_isShiftDown) {
                 return;
             }
-            if (key.Length == 2 && key.StartsWith("D")) { //process digits
+            if (key.Length == 2 && key.StartsWith("D") && punctuation == null) { //process digits
                 keyString = key.Substring(1); 
+            }
+            if (e.Key == Key.Back && selectionlength == 0 && selectionStart > 0) {
+                selectionStart--;
+                selectionlength = 1;
+            }
+            if (e.Key == Key.Delete && selectionlength == 0 && selectionStart < TbUsername.Text.Length) {
+                selectionlength = 1;
             }
 
             var bld = new StringBuilder(TbUsername.Text);
@@ -169,18 +185,35 @@ namespace CameraView.Views {
             _isShiftDown = Keyboard.Modifiers == ModifierKeys.Shift;
             string key = e.Key.ToString();
             string keyString = "";
+            string punctuation = GetPunctuation(e, _isShiftDown);
             if (key.Length == 1) {
                 keyString = _isShiftDown ? key : key.ToLower();
+            } else if (punctuation != null) {
+                keyString = punctuation;
             } else if (_isShiftDown) {
                 return;
             }
-            if (key.Length == 2 && key.StartsWith("D")) { //process digits
+            if (key.Length == 2 && key.StartsWith("D") && punctuation == null) { //process digits
                 keyString = key.Substring(1);
+            }
+            if (e.Key == Key.Back && TbPassword.Password.Length > 0) {
+                TbPassword.Password = TbPassword.Password.Substring(0, TbPassword.Password.Length - 1);
             }
 
             TbPassword.Password = TbPassword.Password + keyString;
             TbPassword.SelectAll();
             e.Handled = true; //prevent default event behaviour
+        }
+
+        private static string GetPunctuation(KeyEventArgs e, bool isShiftDown) {
+            string characters;
+            if (e.Key == Key.Unknown && MacPunctuationKeys.TryGetValue(e.PlatformKeyCode, out characters)) {
+                return characters.Substring(isShiftDown ? 1 : 0, 1);
+            }
+            if (isShiftDown && e.Key >= Key.D0 && e.Key <= Key.D9) {
+                return ShiftedDigits.Substring(e.Key - Key.D0, 1);
+            }
+            return e.Key == Key.Space ? " " : null;
         }
     }
 }

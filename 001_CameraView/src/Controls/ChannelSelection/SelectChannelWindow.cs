@@ -117,8 +117,8 @@ namespace CameraView.Controls.ChannelSelection
         if (channel != null)
         {
           item.Items.Add(tvItem);
-          SetChannelChildItem(channel, tvItem);
           _tvItemToGuid[tvItem] = channel;
+          SetChannelChildItem(channel, tvItem);
         }
       }
     }
