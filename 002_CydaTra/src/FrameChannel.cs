@@ -319,7 +319,10 @@ namespace CydaTra
             _videoJustRequested = true;
             var queriedChannels = new List<DataQueryChannelParams>();
             
-            FillRtQueryChannels(queriedChannels);
+            lock (_realTimeSubscribers)
+            {
+                FillRtQueryChannels(queriedChannels);
+            }
             
             if (_realTimeSubscribers.Count > 0)
             {
