@@ -112,7 +112,7 @@ namespace Tests
             Assert.True(viewer.Count > 0);
         }
 
-        /// <summary>Answers one configuration request with the body parts, sent 200 ms apart, then closes (or resets) the connection.</summary>
+        /// <summary>Answers one configuration request with the body parts, sent 200 ms apart, then closes the connection.</summary>
         private static ConfigLoadedEventArgs LoginToRawServer(string headers, params byte[][] parts)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
