@@ -95,7 +95,7 @@ namespace Tests
             parking.AttachVideoArchiveQueue(cell, queue, Recorded.AddSeconds(0.2), 1, true, true);
             manager.UpdateCameras();
             var advanced = StandInServer.WaitFor(queue, f => true);
-            Assert.Equal(parking.AdvancedQuertid, advanced.QueryId);
+            Assert.Equal(parking.AdvancedQueryId, advanced.QueryId);
             Assert.Equal(Recorded.AddSeconds(1), advanced.TimeStamp);
             Thread.Sleep(300);
             Assert.Equal(Recorded.AddSeconds(1).ToString(WebSlUtilsFormat), parking.GetQueriedChannels().Single().starttime);

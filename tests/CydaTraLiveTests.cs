@@ -34,7 +34,7 @@ namespace Tests
             Assert.Equal(VideoStreamFormats.H264, parking.MainStreamFormat);
             Assert.Equal(180, parking.GetRotationDegree());
             var lobby = config.AvailableChannels.Single(c => c.Id == StandInServer.Lobby4K);
-            Assert.Equal(VideoStreamFormats.MJPEG, lobby.AlternativetreamFormat);
+            Assert.Equal(VideoStreamFormats.MJPEG, lobby.AlternativeStreamFormat);
             Assert.True(config.AvailableChannels.Single(c => c.Id == StandInServer.Entrance).IsSoundOn);
             Assert.Equal(new[] { "Main building", "Warehouse" }, config.RootSecObject.ChildSecObjects.Select(o => o.Name));
             Assert.Equal(5, config.RootSecObject.GetChildChannels().Count);

@@ -26,7 +26,7 @@ namespace Tests
         [Fact]
         public void FrameChannelBuildsQueryParametersFromItsSubscribers()
         {
-            var mjpeg = new FrameChannel(new ChannelDescription { MainStreamFormat = VideoStreamFormats.MJPEG, AlternativetreamFormat = VideoStreamFormats.MJPEG })
+            var mjpeg = new FrameChannel(new ChannelDescription { MainStreamFormat = VideoStreamFormats.MJPEG, AlternativeStreamFormat = VideoStreamFormats.MJPEG })
                 { ChannelId = Guid.NewGuid() };
             Guid small = Guid.NewGuid(), full = Guid.NewGuid();
             mjpeg.AttachVideoQueue(small, new VideoSoundQueue(), new FrameQueue<string>(), 320, 240, false, 5);
@@ -56,7 +56,7 @@ namespace Tests
             Assert.Equal("true", queried[0].rawh264);
             Assert.Equal("main", queried[0].streamtype);
             var advanced = queried[1];
-            Assert.Equal(h264.AdvancedQuertid, advanced.QueryId);
+            Assert.Equal(h264.AdvancedQueryId, advanced.QueryId);
             Assert.Equal("true", advanced.oneframeonly);
             Assert.Equal("false", advanced.rawh264);
             Assert.False(advanced.IsArchive);

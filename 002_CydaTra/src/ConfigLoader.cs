@@ -136,12 +136,11 @@ namespace CydaTra
 
         protected string GetConfigRequestUrl(string serveraddress, string port, string username, string company, string password, string whoami = "")
         {
-            string ipP = string.Format("http://{0}:{1}", serveraddress, port);
+            string serverUrl = string.Format("http://{0}:{1}", serveraddress, port);
 
-            string requestUrl = string.Format(
+            return string.Format(
                 "{0}/configex?login={1}&password={2}&random={3}&whoami={4}",
-                ipP, Uri.EscapeDataString(username), Uri.EscapeDataString(password), Guid.NewGuid(), GetWhoAmI());
-            return requestUrl;
+                serverUrl, Uri.EscapeDataString(username), Uri.EscapeDataString(password), Guid.NewGuid(), GetWhoAmI());
         }
 
         #region Private Methods
@@ -341,10 +340,10 @@ namespace CydaTra
             {
                 string userGroupStr = confReader.ReadOuterXml().Trim(' ', '\n');
                 var ser = new XmlSerializer(typeof (UserGroup), null, null, null, nameSpace);
-                var serverInfoReader = XmlReader.Create(new StringReader(userGroupStr));
-                if (ser.CanDeserialize(serverInfoReader))
+                var userGroupReader = XmlReader.Create(new StringReader(userGroupStr));
+                if (ser.CanDeserialize(userGroupReader))
                 {
-                    object obj = ser.Deserialize(serverInfoReader);
+                    object obj = ser.Deserialize(userGroupReader);
                     userGroup = obj as UserGroup;
                 }
             }
@@ -365,51 +364,51 @@ namespace CydaTra
 
             IUtils utils = PlatformDependentCreator.Instance.GetUtils();
             string channels = confReader.ReadOuterXml();
-            var xmlChannelslReader = XmlReader.Create(new StringReader(channels));
-            while (xmlChannelslReader.IsStartElement("ChannelInfo") || xmlChannelslReader.ReadToFollowing("ChannelInfo"))
+            var xmlChannelsReader = XmlReader.Create(new StringReader(channels));
+            while (xmlChannelsReader.IsStartElement("ChannelInfo") || xmlChannelsReader.ReadToFollowing("ChannelInfo"))
             {
-                if (xmlChannelslReader.GetAttribute("IsDisabled") == "false") {
-                    string guidId = xmlChannelslReader.GetAttribute("Id");
+                if (xmlChannelsReader.GetAttribute("IsDisabled") == "false") {
+                    string guidId = xmlChannelsReader.GetAttribute("Id");
                     var channelDescription = new ChannelDescription();
                     channelDescription.Id = Guid.Parse(guidId);
-                    channelDescription.Name = xmlChannelslReader.GetAttribute("Name");
-                    channelDescription.DeviceInfo = xmlChannelslReader.GetAttribute("DeviceInfo");
-                    channelDescription.AttachedToServer = Guid.Parse(xmlChannelslReader.GetAttribute("AttachedToServer"));
-                    channelDescription.AllowedArchive = xmlChannelslReader.GetAttribute("AllowedArchive") == "true";
-                    channelDescription.IsArchivingEnabled = xmlChannelslReader.GetAttribute("IsArchivingEnabled") == "true";
-                    channelDescription.IsSoundOn = xmlChannelslReader.GetAttribute("IsSoundOn") == "true";
-                    channelDescription.IsSoundArchivingEnabled = xmlChannelslReader.GetAttribute("IsSoundArchivingEnabled") == "true";
-                    channelDescription.IsPtzOn = xmlChannelslReader.GetAttribute("IsPtzOn") == "true";
-                    string channelAdditionalInfo = xmlChannelslReader.ReadInnerXml().Trim(' ', '\n');
+                    channelDescription.Name = xmlChannelsReader.GetAttribute("Name");
+                    channelDescription.DeviceInfo = xmlChannelsReader.GetAttribute("DeviceInfo");
+                    channelDescription.AttachedToServer = Guid.Parse(xmlChannelsReader.GetAttribute("AttachedToServer"));
+                    channelDescription.AllowedArchive = xmlChannelsReader.GetAttribute("AllowedArchive") == "true";
+                    channelDescription.IsArchivingEnabled = xmlChannelsReader.GetAttribute("IsArchivingEnabled") == "true";
+                    channelDescription.IsSoundOn = xmlChannelsReader.GetAttribute("IsSoundOn") == "true";
+                    channelDescription.IsSoundArchivingEnabled = xmlChannelsReader.GetAttribute("IsSoundArchivingEnabled") == "true";
+                    channelDescription.IsPtzOn = xmlChannelsReader.GetAttribute("IsPtzOn") == "true";
+                    string channelAdditionalInfo = xmlChannelsReader.ReadInnerXml().Trim(' ', '\n');
                     var xmlChannelAddit = XmlReader.Create(new StringReader(channelAdditionalInfo));
                     while (xmlChannelAddit.ReadToFollowing("StreamInfo"))
                     {
                         var streamType = xmlChannelAddit.GetAttribute("StreamType");
-                        var streaFormat = xmlChannelAddit.GetAttribute("StreamFormat");
+                        var streamFormat = xmlChannelAddit.GetAttribute("StreamFormat");
                         VideoStreamFormats format;
-                        if (utils.TryParseEnum(streaFormat, out format))
+                        if (utils.TryParseEnum(streamFormat, out format))
                         {
                             if (streamType == "Main")
                                 channelDescription.MainStreamFormat = format;
                             else
-                                channelDescription.AlternativetreamFormat = format;
+                                channelDescription.AlternativeStreamFormat = format;
                         }
 
                         var rotationStr = xmlChannelAddit.GetAttribute("RotationMode");
-                        RotationModes rotatinMode;
-                        if (utils.TryParseEnum(rotationStr, out rotatinMode))
+                        RotationModes rotationMode;
+                        if (utils.TryParseEnum(rotationStr, out rotationMode))
                         {
                             if (streamType == "Main")
-                                channelDescription.MainStreamRotationMode = rotatinMode;
+                                channelDescription.MainStreamRotationMode = rotationMode;
                             else
-                                channelDescription.AltStreamRotationMode = rotatinMode;
+                                channelDescription.AltStreamRotationMode = rotationMode;
                         }
                     }
                     availableChannels.Add(channelDescription);
                 }
                 else
                 {
-                    xmlChannelslReader.Skip();
+                    xmlChannelsReader.Skip();
                 }
             }
         }
@@ -417,7 +416,7 @@ namespace CydaTra
         #endregion Private Methods
     }
 
-    internal class WebClientConfugLoader : ConfigLoader
+    internal class WebClientConfigLoader : ConfigLoader
     {
         private const string ClientType = "webclient";
 
@@ -427,7 +426,7 @@ namespace CydaTra
         }
     }
 
-    internal class WinPhoneConfugLoader : ConfigLoader
+    internal class WinPhoneConfigLoader : ConfigLoader
     {
         private const string ClientType = "winphone";
 

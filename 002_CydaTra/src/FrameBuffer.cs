@@ -25,7 +25,7 @@ namespace CydaTra
         private Thread _frameDequeuer;
         private StreamActiveStatus _streamStatus = new StreamActiveStatus();
         private double _bufferSizeMs;
-        private double _rejestingTimeFrameMs;
+        private double _rejectingTimeFrameMs;
 
         private int _maxQueueSize;
         private int _averageInterval = 40;
@@ -37,8 +37,8 @@ namespace CydaTra
         public FrameBuffer(int bufferSizeMs = 700)
         {
             _bufferSizeMs = bufferSizeMs;
-            _rejestingTimeFrameMs = _bufferSizeMs * 1.7;
-            _maxQueueSize = (int)(_rejestingTimeFrameMs / 30.0 * 1.7f);
+            _rejectingTimeFrameMs = _bufferSizeMs * 1.7;
+            _maxQueueSize = (int)(_rejectingTimeFrameMs / 30.0 * 1.7f);
         }
 
         private void frameDequeuer_DoWork(object sender)
@@ -74,7 +74,7 @@ namespace CydaTra
                         break;
                     }
                     pendingTime = (DateTime.UtcNow - frame.Received).TotalMilliseconds;
-                    if (pendingTime <= _rejestingTimeFrameMs)
+                    if (pendingTime <= _rejectingTimeFrameMs)
                     {
                         break;
                     }
@@ -260,7 +260,7 @@ namespace CydaTra
             return _frameStatistics.Min;
         }
         
-        public double GetFrameaxDelay()
+        public double GetFrameMaxDelay()
         {
             return _frameStatistics.Max;
         }

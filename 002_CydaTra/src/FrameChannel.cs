@@ -41,7 +41,7 @@ namespace CydaTra
         }
 
 
-        public Guid AdvancedQuertid
+        public Guid AdvancedQueryId
         {
             get { return _advancedQueryId; }
         }
@@ -62,7 +62,7 @@ namespace CydaTra
             _bufferSize = Description.IsPtzOn ? 100 : bufferSizeMs;
         }
 
-        #region Methods realted with subscribers
+        #region Methods related with subscribers
         public void AttachVideoQueue(Guid id, FrameQueue<FrameInfo> queue, FrameQueue<string> infoQueue = null, int width = 0, int height = 0, bool isFullScreen = false, int fps = 0)
         {
             var item = new FrameSubscriber
@@ -392,7 +392,7 @@ namespace CydaTra
             {
                 param.streamtype = "main";
             }
-            else if (Description.AlternativetreamFormat != 0)
+            else if (Description.AlternativeStreamFormat != 0)
             {
                 param.streamtype = "alternative";
             }

@@ -9,7 +9,7 @@ namespace CydaTra
     {
         public IConfigLoader GetConfigLoader()
         {
-            return new WebClientConfugLoader();
+            return new WebClientConfigLoader();
         }
     }
 
@@ -17,7 +17,7 @@ namespace CydaTra
     {
         public IConfigLoader GetConfigLoader()
         {
-            return new WinPhoneConfugLoader();
+            return new WinPhoneConfigLoader();
         }
     }
 }

@@ -46,7 +46,7 @@ namespace CydaTraExample
             foreach (var channel in manager.ServerConfig.AvailableChannels)
             {
                 Console.WriteLine("channel {0} {1,-10} main {2}, alternative {3}, sound {4}", channel.Id, channel.Name,
-                    channel.MainStreamFormat, channel.AlternativetreamFormat, channel.IsSoundOn);
+                    channel.MainStreamFormat, channel.AlternativeStreamFormat, channel.IsSoundOn);
             }
             var chosen = args.Length > 4
                 ? manager.ServerConfig.AvailableChannels.FirstOrDefault(c => c.Name == args[4])

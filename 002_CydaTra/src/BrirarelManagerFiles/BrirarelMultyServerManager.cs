@@ -60,8 +60,8 @@ namespace CydaTra.BrirarelManagerFiles
         void UpdateFrameReceivers(Dictionary<Guid, string> serverToParamsDict)
         {
             var newKeys = serverToParamsDict.Keys;
-            var actiualRemovedKeys = FrameReceivers.Keys.Where(guid => !newKeys.Contains(guid)).ToList();
-            foreach (var key in actiualRemovedKeys)
+            var actualRemovedKeys = FrameReceivers.Keys.Where(guid => !newKeys.Contains(guid)).ToList();
+            foreach (var key in actualRemovedKeys)
             {
                 FrameReceivers[key].Stop();
                 FrameReceivers.Remove(key);

@@ -18,7 +18,7 @@ namespace CydaTra.ConfigObjects
 
         public VideoStreamFormats MainStreamFormat { get; set; }
 
-        public VideoStreamFormats AlternativetreamFormat { get; set; }
+        public VideoStreamFormats AlternativeStreamFormat { get; set; }
 
         public bool DisableH264 { get; set; }
 
@@ -47,7 +47,7 @@ namespace CydaTra.ConfigObjects
             {
                 return false;
             }
-            if (AlternativetreamFormat == VideoStreamFormats.H264 || MainStreamFormat == VideoStreamFormats.H264)
+            if (AlternativeStreamFormat == VideoStreamFormats.H264 || MainStreamFormat == VideoStreamFormats.H264)
             {
                 return true;
             }
@@ -56,7 +56,7 @@ namespace CydaTra.ConfigObjects
 
         public bool RequestAlternativeStream()
         {
-            return AlternativetreamFormat == VideoStreamFormats.H264;
+            return AlternativeStreamFormat == VideoStreamFormats.H264;
         }
 
         private RotationModes GetRotationMode()

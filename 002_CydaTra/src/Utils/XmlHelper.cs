@@ -10,7 +10,7 @@ namespace CydaTra.Utils
         public XmlHelper(string xmlText)
         {
             _xDocument = XDocument.Parse(xmlText);
-            _nameSpace = ParseXmlNamespase();
+            _nameSpace = ParseXmlNamespace();
         }
 
         public string NameSpace
@@ -21,7 +21,7 @@ namespace CydaTra.Utils
             }
         }
 
-        private string ParseXmlNamespase()
+        private string ParseXmlNamespace()
         {
             if (_xDocument.Root == null)
             {
