@@ -207,12 +207,12 @@ namespace CydaTra
         
         public double GetMinReceiveFps()
         {
-            return 1000.0 / (_receiveStatistics.Max * 1.0);
+            return 1000.0 / _receiveStatistics.Max;
         }
 
         public double GetMaxReceiveFps()
         {
-            var result = 1000.0 / (_receiveStatistics.Min * 1.0);
+            var result = 1000.0 / _receiveStatistics.Min;
             if (double.IsInfinity(result))
             {
                 return 0;
