@@ -23,9 +23,9 @@ namespace Gardalor.GUI
 
         private void LoadRtViewerFromDll()
         {
-            var asseblyPath = Path.Combine(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "GUI.dll");
+            var assemblyPath = Path.Combine(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "GUI.dll");
             var rtViewerType = typeof(IRtVideoViewer).ToString();
-            var asm = System.Reflection.Assembly.LoadFrom(asseblyPath);
+            var asm = System.Reflection.Assembly.LoadFrom(assemblyPath);
             var types = asm.GetTypes();
             foreach (var type in types)
             {
