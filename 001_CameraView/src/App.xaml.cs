@@ -1,5 +1,5 @@
 using System.Windows;
-using CameraView.LoginPageBehavours;
+using CameraView.LoginPageBehaviours;
 using CydaTra;
 
 namespace CameraView
@@ -14,7 +14,7 @@ namespace CameraView
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             // запрос configex не передаёт организацию серверу, поэтому её поле на странице входа скрыто
-            PlatformDependentCreator.Instance.RegisterInterfaceRealization(typeof(LoginPageOrganizationBehaviour), typeof(OrganizationColapsedBehavour));
+            PlatformDependentCreator.Instance.RegisterInterfaceRealization(typeof(LoginPageOrganizationBehaviour), typeof(OrganizationCollapsedBehaviour));
             RootVisual = new MainPage();
         }
     }

@@ -176,7 +176,7 @@ namespace CameraView.Brirarel
         /// <summary>
         /// Интервалы архива для шкалы (вызывается из потока запроса)
         /// </summary>
-        public void GotArciveFragments(object source, GotArchiveFragmentsEventArgs args)
+        public void GotArchiveFragments(object source, GotArchiveFragmentsEventArgs args)
         {
             Dispatcher.BeginInvoke(() => ArchiveTimeLine.AddFragments(args.Fragments));
         }

@@ -23,7 +23,7 @@ namespace CameraView.Brirarel
 
         private readonly BrirarelManager _brirarel;
 
-        public EventHandler FullScreenReuqested;
+        public EventHandler FullScreenRequested;
 
         public EventHandler ArchiveRequested;
 
@@ -31,7 +31,7 @@ namespace CameraView.Brirarel
         {
             _delayedUpdateTimer.Tick += (o, e) =>
                                              {
-                                                 UpdateCahnnelsSizes();
+                                                 UpdateChannelsSizes();
                                                  _delayedUpdateTimer.Stop();
                                              };
             _brirarel = ApplicationState.Brirarel;
@@ -78,7 +78,7 @@ namespace CameraView.Brirarel
             {
                 _cameras.Clear();
                 _cameras.Add(archiveChannelContainer);
-                archiveChannelContainer.ArchiveTimeLine.UpdateBuonds += ArchiveTimeLine_UpdateBuonds;
+                archiveChannelContainer.ArchiveTimeLine.UpdateBounds += ArchiveTimeLine_UpdateBounds;
             }
             catch (Exception ex)
             {
@@ -86,14 +86,14 @@ namespace CameraView.Brirarel
             }
         }
 
-        private void ArchiveTimeLine_UpdateBuonds(object source, UpdateBoundsEventArgs args)
+        private void ArchiveTimeLine_UpdateBounds(object source, UpdateBoundsEventArgs args)
         {
             if (_cameras == null || _cameras.Count < 1)
             {
                 return;
             }
             var cc = _cameras[0];
-            _brirarel.GetArchiveFragments(cc.Description.Id, cc.GotArciveFragments, args.FromTime, args.ToTime);
+            _brirarel.GetArchiveFragments(cc.Description.Id, cc.GotArchiveFragments, args.FromTime, args.ToTime);
         }
 
         public void SetInitialArchiveBounds(DateTime startTime)
@@ -103,7 +103,7 @@ namespace CameraView.Brirarel
             var cc = _cameras[0];
             cc.ArchiveTimeLine.SetBoundTimes(loadedFrom, loadedTo);
             cc.ArchiveTimeLine.SetCurrentTime(startTime);
-            _brirarel.GetArchiveFragments(cc.Description.Id, cc.GotArciveFragments, loadedFrom, loadedTo);
+            _brirarel.GetArchiveFragments(cc.Description.Id, cc.GotArchiveFragments, loadedFrom, loadedTo);
         }
 
         public void StartArchive(DateTime startTime, double speed, bool isForward, bool oneFrameOnly)
@@ -134,7 +134,7 @@ namespace CameraView.Brirarel
             _brirarel.UpdateCamerasWithDelay();
         }
 
-        public void UpdateCahnnelsSizes()
+        public void UpdateChannelsSizes()
         {
             foreach (ChannelContainer cameraContainer in _cameras)
             {
@@ -155,7 +155,7 @@ namespace CameraView.Brirarel
             ApplicationState.SaveGridConfig();
         }
 
-        public void UpdateCahnnelsWithDelay()
+        public void UpdateChannelsWithDelay()
         {
             if (!_delayedUpdateTimer.IsEnabled)
             {

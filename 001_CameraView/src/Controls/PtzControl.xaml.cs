@@ -262,14 +262,14 @@ namespace CameraView.Controls
         /// <summary>
         /// Показ пупапа
         /// </summary>
-        /// <param name="vertcalOffset">Вертикальный офсет попапа</param>
+        /// <param name="verticalOffset">Вертикальный офсет попапа</param>
         /// <param name="horizontalOffset">Горизонтальный офсет попапа</param>
-        private void ShowPresetsPopup(double vertcalOffset, double horizontalOffset)
+        private void ShowPresetsPopup(double verticalOffset, double horizontalOffset)
         {
             Application.Current.RootVisual.MouseLeftButtonDown += RootVisualOnMouseLeftButtonDown;
             Application.Current.RootVisual.MouseRightButtonDown += RootVisualOnMouseLeftButtonDown;
             LbPresets.ItemsSource = _ptzRequester.Presets;
-            PresetsPopUp.VerticalOffset = vertcalOffset;
+            PresetsPopUp.VerticalOffset = verticalOffset;
             PresetsPopUp.HorizontalOffset = horizontalOffset;
             LbPresets.SelectedIndex = -1;
             PresetsPopUp.IsOpen = true;

@@ -7,7 +7,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Browser;
 using System.Windows.Interactivity;
 using System.Windows.Threading;
-using CameraView.LoginPageBehavours;
+using CameraView.LoginPageBehaviours;
 using CydaTra.Utils;
 
 namespace CameraView.Grids
@@ -37,8 +37,8 @@ namespace CameraView.Grids
 
         #region Events
 
-        public event EventHandler<GridSelectedEventAgrs> GridSelected;
-        private void GridButton_GridSelected(object sender, GridSelectedEventAgrs args)
+        public event EventHandler<GridSelectedEventArgs> GridSelected;
+        private void GridButton_GridSelected(object sender, GridSelectedEventArgs args)
         {
             if (GridSelected != null)
                 GridSelected(this, args);

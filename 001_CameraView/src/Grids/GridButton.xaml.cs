@@ -14,7 +14,7 @@ namespace CameraView.Grids
     {
         private readonly GridTypes _gridType;
 
-        public event EventHandler<GridSelectedEventAgrs> GridSelected;
+        public event EventHandler<GridSelectedEventArgs> GridSelected;
 
         public GridButton(GridTypes gridType)
         {
@@ -48,14 +48,14 @@ namespace CameraView.Grids
         {
             if (GridSelected != null)
             {
-                GridSelected(this, new GridSelectedEventAgrs {GridType = _gridType});
+                GridSelected(this, new GridSelectedEventArgs {GridType = _gridType});
             }
         }
     }
 
 
 
-    public class GridSelectedEventAgrs : EventArgs
+    public class GridSelectedEventArgs : EventArgs
     {
         public GridTypes GridType;
     }

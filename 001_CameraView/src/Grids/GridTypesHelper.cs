@@ -399,12 +399,12 @@ namespace CameraView.Grids
         {
             var result = 0;
             var span = GetSpan(gridType);
-            var spaned = GetSpannedCells(gridType);
+            var spanned = GetSpannedCells(gridType);
             var columns = GetColumns(gridType);
             var cell = Grid.GetRow(uc)*columns + Grid.GetColumn(uc);
             for (var i = 0; i <= cell; i++)
             {
-                foreach (var v in spaned)
+                foreach (var v in spanned)
                 {
                     if (i > v && (i - v)%columns < span + 1 && (i - v)/columns < span + 1)
                     {

@@ -464,9 +464,9 @@ namespace CameraView.Localization {
         /// <summary>
         ///   Поиск локализованной строки, аналогичной Неправильное имя пользователя или пароль!.
         /// </summary>
-        public static string IncorrentLogin {
+        public static string IncorrectLogin {
             get {
-                return ResourceManager.GetString("IncorrentLogin", resourceCulture);
+                return ResourceManager.GetString("IncorrectLogin", resourceCulture);
             }
         }
         

@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CameraView.Localization;
-using CameraView.LoginPageBehavours;
+using CameraView.LoginPageBehaviours;
 using CydaTra;
 using CydaTra.BrirarelManagerFiles;
 using System.Windows.Browser;

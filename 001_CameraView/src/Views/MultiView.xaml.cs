@@ -40,7 +40,7 @@ namespace CameraView.Views
                 return;
             }
             ApplicationState.NavigationService = NavigationService;
-            _manager = new ChannelContainerManager { FullScreenReuqested = Cell_FullScreenRequested };
+            _manager = new ChannelContainerManager { FullScreenRequested = Cell_FullScreenRequested };
             FullScreen.ExitFullscreen += FullScreen_ExitFullscreen;
             BuildGrid();
         }
@@ -109,18 +109,18 @@ namespace CameraView.Views
             }
             _manager.AddCameras(_cells.ToArray());
             // ячейки запущены до разметки: их размеры - после неё
-            _manager.UpdateCahnnelsWithDelay();
+            _manager.UpdateChannelsWithDelay();
         }
 
         private void Page_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             if (_manager != null)
             {
-                _manager.UpdateCahnnelsWithDelay();
+                _manager.UpdateChannelsWithDelay();
             }
         }
 
-        private void CommandButtons_GridSelected(object sender, GridSelectedEventAgrs args)
+        private void CommandButtons_GridSelected(object sender, GridSelectedEventArgs args)
         {
             // каналы переходят в новую сетку по номерам ячеек
             Dictionary<int, Guid> oldChannels = Config.GridsChannels[Config.GridType];

@@ -102,7 +102,7 @@ namespace CameraView.Controls.ChannelSelection {
             if (allCheck) {
                 state = true;
             }
-            SetCheBoxState(chBox, secObjectChBox_CheckedChanged, state);
+            SetCheckBoxState(chBox, secObjectChBox_CheckedChanged, state);
         }
 
         // switch states of children´s check boxes by security object
@@ -114,7 +114,7 @@ namespace CameraView.Controls.ChannelSelection {
             foreach (Guid channel in chb.SecObject.GetChildChannels()) {
                 var cb = _channelsList.FirstOrDefault(c => c.Channel.Id == channel);
                 if (cb != null) {
-                    SetCheBoxState(cb, channelChBox_CheckedChanged, chb.IsChecked);
+                    SetCheckBoxState(cb, channelChBox_CheckedChanged, chb.IsChecked);
                 }
             }
             foreach (XmlSecObjectInfo xmlSecObjectInfo in chb.SecObject.GetChildSecObjects()) {
@@ -122,7 +122,7 @@ namespace CameraView.Controls.ChannelSelection {
                 if (so == null) {
                     return;
                 }
-                SetCheBoxState(so, secObjectChBox_CheckedChanged, chb.IsChecked);
+                SetCheckBoxState(so, secObjectChBox_CheckedChanged, chb.IsChecked);
             }
             
             // switch parent securyty object state
@@ -134,7 +134,7 @@ namespace CameraView.Controls.ChannelSelection {
         }
 
         //suspend event raising during changing the state of channel and security checkbox
-        private void SetCheBoxState(CheckBox cb, RoutedEventHandler eventHandler, bool? state){
+        private void SetCheckBoxState(CheckBox cb, RoutedEventHandler eventHandler, bool? state){
             cb.Checked -= eventHandler;
             cb.Unchecked -= eventHandler;
             cb.IsChecked = state;

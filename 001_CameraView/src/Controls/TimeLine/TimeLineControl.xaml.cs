@@ -47,7 +47,7 @@ namespace CameraView.Controls.TimeLine
         /// <summary>
         /// Пользователь сдвинул шкалу за загруженные границы: нужны интервалы архива за FromTime - ToTime
         /// </summary>
-        public event EventHandler<UpdateBoundsEventArgs> UpdateBuonds;
+        public event EventHandler<UpdateBoundsEventArgs> UpdateBounds;
 
         public event EventHandler<ChannelContainer.ArchiveRequestedEventArgs> ArchiveRequested;
 
@@ -121,7 +121,7 @@ namespace CameraView.Controls.TimeLine
 
         private void OnUpdateBounds(DateTime from, DateTime to)
         {
-            EventHandler<UpdateBoundsEventArgs> handler = UpdateBuonds;
+            EventHandler<UpdateBoundsEventArgs> handler = UpdateBounds;
             if (handler != null)
             {
                 handler(this, new UpdateBoundsEventArgs { FromTime = from, ToTime = to });

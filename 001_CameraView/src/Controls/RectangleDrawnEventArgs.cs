@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace CameraView.Controls
 {
-    public class RectangleSrawnEventArgs : EventArgs
+    public class RectangleDrawnEventArgs : EventArgs
     {
         public Point P1;
         public Point P2;

@@ -8,9 +8,9 @@ namespace CameraView.Controls
     /// <summary>
     /// Надпись «Выберите предустановку» на чёрном фоне (открывает список предустановок PTZ)
     /// </summary>
-    public class TexBlocktOnBlackedGrid : Grid
+    public class TextBlockOnBlackedGrid : Grid
     {
-        public TexBlocktOnBlackedGrid()
+        public TextBlockOnBlackedGrid()
         {
             Background = new SolidColorBrush(Colors.Black);
             Cursor = Cursors.Hand;

@@ -1,14 +1,14 @@
 using System.Windows;
 using System.Windows.Interactivity;
 
-namespace CameraView.LoginPageBehavours
+namespace CameraView.LoginPageBehaviours
 {
     public abstract class LoginPageOrganizationBehaviour : Behavior<FrameworkElement>
     {
 
     }
 
-    public class OrganizationVisibleBehavour : LoginPageOrganizationBehaviour
+    public class OrganizationVisibleBehaviour : LoginPageOrganizationBehaviour
     {
         protected override void OnAttached()
         {
@@ -17,7 +17,7 @@ namespace CameraView.LoginPageBehavours
         }
     }
 
-    public class OrganizationColapsedBehavour : LoginPageOrganizationBehaviour
+    public class OrganizationCollapsedBehaviour : LoginPageOrganizationBehaviour
     {
         protected override void OnAttached()
         {
