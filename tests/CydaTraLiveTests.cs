@@ -193,7 +193,7 @@ namespace Tests
 
             var first = StandInServer.WaitFor(parkingQueue, f => f.ContentType.StartsWith("video/h264"));
             Assert.NotNull(first);
-            Assert.True(first.IsIndependantFrame());
+            Assert.True(first.IsIndependentFrame());
             Assert.Equal(160, H264SpsHelper.Read(first.Frame).Width);
             Assert.True(notSupported.WaitOne(10000));
 

@@ -49,7 +49,7 @@ namespace CydaTra
                 while (streamStatus.StreamActive)
                 {
                     double pendingTime;
-                    var frame = DequeFrame(out pendingTime);
+                    var frame = DequeueFrame(out pendingTime);
                     RiseFrameBufferedEvent(frame);
                     Thread.Sleep(CalcSleepTime(frame, pendingTime));
                 }
@@ -60,7 +60,7 @@ namespace CydaTra
             }
         }
 
-        private FrameInfo DequeFrame(out double pendingTime)
+        private FrameInfo DequeueFrame(out double pendingTime)
         {
             FrameInfo frame = null;
             pendingTime = 0;

@@ -174,7 +174,7 @@ namespace CydaTra
 
         public void SetVideoFrame(FrameInfo videoFrame)
         {
-            if(_videoJustRequested && !videoFrame.IsIndependantFrame())
+            if(_videoJustRequested && !videoFrame.IsIndependentFrame())
             {
                 return;
             }

@@ -74,7 +74,7 @@ namespace CydaTra
                     // отставание: остаётся последняя группа кадров, декодирование продолжится с независимого кадра
                     FrameInfo[] queued = _frames.ToArray();
                     int lastIndependent = queued.Length - 1;
-                    while (lastIndependent > 0 && !queued[lastIndependent].IsIndependantFrame())
+                    while (lastIndependent > 0 && !queued[lastIndependent].IsIndependentFrame())
                     {
                         lastIndependent--;
                     }

@@ -29,7 +29,7 @@ namespace CydaTra.BrirarelManagerFiles
             return ContentType != null && ContentType.ToLower().Contains("jpeg");
         }
 
-        public bool IsIndependantFrame()
+        public bool IsIndependentFrame()
         {
             return IsMjpegFrame() || (ContentType != null && ContentType.ToLower().Contains("i-frame"));
         }

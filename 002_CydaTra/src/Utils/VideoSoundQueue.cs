@@ -7,7 +7,7 @@ namespace CydaTra.Utils
     {
         private int CountIndependentFrames()
         {
-            return Queue.Count(fi => fi.IsIndependantFrame());
+            return Queue.Count(fi => fi.IsIndependentFrame());
         }
 
         protected override bool ShrinkQueue()
@@ -18,7 +18,7 @@ namespace CydaTra.Utils
             while (enoughFramesInQueue)
             {
                 FrameInfo fi = Queue.Peek();
-                if (!fi.IsIndependantFrame())
+                if (!fi.IsIndependentFrame())
                 {
                     Queue.Dequeue();
                     res = true;
