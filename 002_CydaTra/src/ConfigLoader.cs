@@ -170,9 +170,9 @@ namespace CydaTra
 
         private static void ConfigReadCallBack(IAsyncResult asyncResult)
         {
+            RequestState confRequestState = (RequestState) asyncResult.AsyncState;
             try
             {
-                RequestState confRequestState = (RequestState) asyncResult.AsyncState;
                 Stream responseStream = confRequestState.ResponseStream;
                 int read = responseStream.EndRead(asyncResult);
                 if (read > 0)
@@ -204,7 +204,6 @@ namespace CydaTra
             {
                 SLogger.LogException(ex);
                 Console.WriteLine(ex);
-                var confRequestState = (RequestState) asyncResult.AsyncState;
                 confRequestState.ResponseStream.Close();
                 confRequestState.FireConfigLoadedEvent(new ConfigLoadedEventArgs { Result = ConfigLoadedEventArgs.StatusResult.Fail });
             }
